@@ -2205,6 +2205,16 @@ public partial class StartScript : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Plays the rewarded video of the result screen; HandleShowResult receives how it ended.
+	/// </summary>
+	public virtual void ShowAd(string placement)
+	{
+		ShowOptions options = new ShowOptions();
+		options.resultCallback = HandleShowResult;
+		Advertisement.Show(placement, options);
+	}
+
+	/// <summary>
 	/// Result callback for a rewarded video: a finished view credits coinsadded a second time and
 	/// turns the result-screen offer into an "added" label; skipped or failed views are only
 	/// logged.
