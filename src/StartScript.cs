@@ -1024,7 +1024,7 @@ public partial class StartScript : MonoBehaviour
 			}
 			// Next appears only after a win that is not the last level; otherwise the same spot
 			// offers retry.
-			if (levelnow + 1 <= leveltotal && lefthp > 0)
+			if (levelnow + 1 < leveltotal && lefthp > 0)
 			{
 				if (GUI.Button(new Rect(sw / 2f, sh / 2f + 250f * sr, 200f * sr, 100f * sr), "next", GUIstyle[5]))
 				{

@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules that the jobs rest on, called on the scene's own scripts.</summary>
+public class Rules
+{
+	[Fact]
+	public void StarsFollowTheHealthLeft()
+	{
+		using var g = new Game();
+		g.Run("wait 0.1");
+		g.Start.UpdateHealthm(5);
+		Assert.Equal(new[] { 3, 2, 2, 1, 1, 0 }, new[] { 5, 4, 3, 2, 1, 0 }.Select(g.Start.GetStar));
+	}
+
+	[Fact]
+	public void LevelNamesCrossChapterBoundaries()
+	{
+		using var g = new Game();
+		g.Run("wait 0.1");
+		Assert.Equal(new Vector2(0, 5), g.Start.getlevelname(5));
+		Assert.Equal(new Vector2(1, 0), g.Start.getlevelname(6));
+		Assert.Equal(new Vector2(2, 2), g.Start.getlevelname(14));
+		Assert.Equal(new Vector2(9, 14), g.Start.getlevelname(113));
+		Assert.Equal(new Vector2(8, -1), g.Start.getlevelname(-3));
+	}
+
+	[Fact]
+	public void ProgressRoundTripsThroughSaveData()
+	{
+		using var g = new Game();
+		g.Run("wait 0.1");
+		var s = g.Start;
+		s.initall();
+		Assert.StartsWith("0/-1/-1/", g.Pref("SaveData"));
+		Assert.Equal(115, g.Pref("SaveData").Split('/').Length);
+		s.savethis(0, 3);
+		s.savethis(0, 1);
+		s.savethis(1, 0);
+		s.savethis(2, 2);
+		s.saveall();
+		s.levelstar[0] = -1;
+		s.getall();
+		Assert.Equal(new[] { 3, 0, 2, -1 }, s.levelstar.Take(4));
+		Assert.Equal(5, s.guitotalstar);
+	}
+
+	[Fact]
+	public void ChapterOpenersUnlockAtTheirStarRequirement()
+	{
+		using var g = new Game();
+		g.Run("wait 0.1");
+		var s = g.Start;
+		Assert.Equal(6, s.levelrequirestar[6]);
+		Assert.Equal(12, s.levelrequirestar[12]);
+		for (int i = 0; i < 5; i++) s.levelstar[i] = 1;
+		s.checkunlocknewlevel();
+		Assert.Equal(-1, s.levelstar[6]);
+		s.levelstar[5] = 1;
+		s.checkunlocknewlevel();
+		Assert.Equal(0, s.levelstar[6]);
+		Assert.Equal(-1, s.levelstar[12]);
+		Assert.Equal(6, s.guitotalstar);
+	}
+
+	[Fact]
+	public void LevelDataBecomesSpawnGroups()
+	{
+		using var g = new Game();
+		g.Run("wait 0.1");
+		g.Round.Copydata(18);
+		var groups = g.Field<Vector4[]>(g.Round, "levelspawndata");
+		Assert.Equal(new[] { new Vector4(0, 4, 1, 0), new Vector4(5, 4, 10, 1.5f) }, groups);
+	}
+
+	[Fact]
+	public void BulletsHurtByTheirSideAndDieByTheirDeathType()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		GameObject Spawn(GameObject prefab) => Object.Instantiate(prefab, new Vector3(50, 50, 0), Quaternion.identity);
+		var enemy = Spawn(g.Round.enemy[9]);
+		var player = Spawn(g.Round.player[1]);
+		var enemyshot = g.Round.enemy[1].GetComponent<EnemyScript>().bullet;
+		var playershot = g.Round.player[1].GetComponent<PlayerScript>().playerbullet;
+		g.Run("wait 0.02");
+		int Hurt(GameObject target, GameObject bullet)
+		{
+			int before = target.GetComponent<hpScript>().hp;
+			target.SendMessage("OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
+			return before - target.GetComponent<hpScript>().hp;
+		}
+		// Enemies take every bullet, players only the other side's.
+		var shot = Spawn(enemyshot);
+		Assert.Equal(1, Hurt(enemy, shot));
+		Assert.Equal(0, Hurt(player, Spawn(playershot)));
+		Assert.Equal(1, Hurt(player, Spawn(enemyshot)));
+		// A bullet leaving its shooter does not hurt it.
+		var own = Spawn(enemyshot);
+		own.GetComponent<BulletScript>().parentobj = enemy;
+		Assert.Equal(0, Hurt(enemy, own));
+		g.Run("wait 1");
+		Assert.True(shot == null);
+
+		// Dtype 1 survives every hit, Dtype 3 only dies to bullets.
+		var flame = Spawn(g.Round.enemy[2].GetComponent<EnemyScript>().bullet);
+		var mine = Spawn(g.Round.enemy[3].GetComponent<EnemyScript>().bullet);
+		flame.SendMessage("Hit", 2);
+		mine.SendMessage("Hit", 1);
+		g.Run("wait 1");
+		Assert.True(flame != null && mine != null);
+		mine.SendMessage("Hit", 2);
+		g.Run("wait 0.04");
+		Assert.True(mine == null);
+		g.NoErrors();
+	}
+}
