@@ -64,6 +64,16 @@ public class Game : IDisposable
 		Run("click 180 720", "click 360 600", "click 360 600", "click 360 600", "click 360 600", "wait 1", "click 360 600", "wait 1", "press 517 997", "release");
 	}
 
+	/// <summary>Waits in steps of a tenth of a second, at most the given seconds, until the condition holds.</summary>
+	public bool WaitFor(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.1f) Run("wait 0.1");
+		return condition();
+	}
+
+	/// <summary>The player's ship in a running round.</summary>
+	public GameObject Ship => GameObject.FindGameObjectsWithTag("Player").FirstOrDefault(p => !p.GetComponent<PlayerScript>().fakeplayer);
+
 	/// <summary>The scripts raised no error and no exception.</summary>
 	public void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Take(3)));
 }

@@ -115,4 +115,22 @@ public class Rules
 		Assert.True(mine == null);
 		g.NoErrors();
 	}
+
+	[Fact]
+	public void EveryEnemyKindSpawnsAndShootsItsBullets()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		var seen = new System.Collections.Generic.HashSet<string>();
+		for (int id = 0; id < g.Round.enemy.Length; id++) g.Round.Spawn(id);
+		for (int i = 0; i < 100; i++)
+		{
+			g.Run("wait 0.5");
+			foreach (var o in Engine.Objects) seen.Add(o.name.Replace("(Clone)", ""));
+		}
+		var shots = g.Round.enemy.Select(e => e.GetComponent<EnemyScript>().bullet).Where(b => b != null).Select(b => b.name);
+		Assert.Empty(shots.Except(seen));
+		Assert.Empty(g.Round.enemy.Select(e => e.name).Except(seen));
+		g.NoErrors();
+	}
 }

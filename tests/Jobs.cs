@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>One test a job of the scope, played through the player program's scene.</summary>
+public class Jobs
+{
+	static GameObject Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).FirstOrDefault();
+
+	[Fact]
+	public void LaunchAsksTheHandThenShowsTheMenuWithTheDemoRound()
+	{
+		using var g = new Game();
+		var splash = g.Run("wait 5", "screen");
+		Assert.Contains("button \"Right handed\"", splash);
+		var menu = g.Run("click 540 600", "wait 1", "screen");
+		Assert.Equal("0", g.Pref("lefthander"));
+		Assert.Contains("button \"\" GUIstyle[0] [180 600 360x360]", menu);
+		Assert.NotNull(GameObject.Find("EmptyEnemy"));
+		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Player"));
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void SettingsChangeTheHand()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		Assert.Contains("\"Left handed\"", g.Run("click 660 30", "wait 0.1", "screen"));
+		g.Run("click 180 600", "wait 1");
+		Assert.Equal("1", g.Pref("lefthander"));
+		Assert.Equal(0, g.Start.GUIstate);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void SoundTogglesMuteAndAreSaved()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		var screen = g.Run("click 45 45", "click 135 45", "wait 0.1", "screen");
+		Assert.Equal("1", g.Pref("muteeffect"));
+		Assert.Equal("1", g.Pref("mutemusic"));
+		Assert.False(g.Start.bgm.isPlaying);
+		Assert.Equal(2, screen.Split('\n').Count(l => l.StartsWith("texture tex[8]")));
+		g.Run("click 135 45");
+		Assert.True(g.Start.bgm.isPlaying);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void LevelSelectShowsLocksScrollsAndGoesBack()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		g.ToLevels();
+		var levels = g.Screen();
+		Assert.Contains("button \"1\" GUIstyle[1] [90 630 180x180]", levels);
+		Assert.Contains("label \"\" GUIstyle[1] [270 630 180x180]", levels);
+		Assert.Contains("label \"6\" GUIstyle[8]", levels);
+		Assert.Contains("label \"80\" GUIstyle[8]", levels);
+		var scrolled = g.Run("press 360 1000", "move 360 800", "move 360 600", "release", "wait 1", "screen");
+		Assert.DoesNotContain("\"Lab 1\"", scrolled);
+		Assert.Contains("\"Lab 6\"", scrolled);
+		g.Run("key Escape");
+		Assert.Equal(0, g.Start.GUIstate);
+		g.ToLevels();
+		g.Run("click 54 54");
+		Assert.Equal(0, g.Start.GUIstate);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void FirstLevelRunsTutorialCardAndHoldToStart()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		g.ToLevels();
+		Assert.Contains("sprite GUI-Tutorial-4", g.Run("click 180 720", "wait 0.1", "screen"));
+		var card = g.Run("click 360 600", "click 360 600", "click 360 600", "click 360 600", "wait 1", "screen");
+		Assert.DoesNotContain("sprite GUI-Tutorial", card);
+		Assert.Contains("texture leveltex[0]", card);
+		var hold = g.Run("click 360 600", "wait 1", "screen");
+		Assert.Contains("button \"\" GUIstyle[27] [450 930 135x135]", hold);
+		var round = g.Run("press 517 997", "release", "wait 1", "screen");
+		Assert.Equal(2, g.Start.GUIstate);
+		Assert.Equal(5, Time.timeScale);
+		Assert.Contains("text GUI-Level: Lab 1.1", round);
+		Assert.Equal(new[] { new Vector4(0, 0, 3, 5), new Vector4(10, 0, 5, 4) }, g.Field<Vector4[]>(g.Round, "levelspawndata"));
+		Assert.NotNull(g.Ship);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void RoundMovesSpawnsPaysAndRunsTheSkill()
+	{
+		using var g = new Game();
+		g.StartLevel0();
+		var ship = g.Ship;
+		float y = ship.transform.position.y;
+		g.Run("press 360 900", "move 360 850", "move 360 800", "move 360 750", "release", "wait 0.2");
+		Assert.True(ship.transform.position.y > y + 0.5f, "a drag upward moves the ship up");
+		Assert.True(g.WaitFor(() => GameObject.FindGameObjectsWithTag("Enemy").Length > 0, 5));
+
+		Assert.True(g.WaitFor(() => Tagged("coin") != null, 10));
+		int coins = g.Start.coinsadded;
+		Tagged("coin").transform.position = ship.transform.position;
+		g.Run("wait 0.1");
+		Assert.Equal(coins + 5, g.Start.coinsadded);
+
+		Assert.True(g.WaitFor(() => Tagged("skill") != null, 12));
+		Tagged("skill").transform.position = ship.transform.position;
+		g.Run("wait 0.1");
+		Assert.Equal(1, ship.GetComponent<PlayerScript>().timeslowing);
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(g.WaitFor(() => Time.timeScale == 5, 15), "the skill ends when its energy is spent");
+		Assert.True(g.WaitFor(() => g.Screen().Contains("text GUI-LastCounter"), 15));
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void EscapeOnTheMenuQuits()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		g.Run("key Escape");
+		Assert.True(Engine.QuitRequested);
+		Assert.Contains("[quit]", g.Output.ToString());
+	}
+}
