@@ -119,6 +119,67 @@ public class Jobs
 	}
 
 	[Fact]
+	public void WinSavesStarsCoinsAndUnlocksTheNextLevel()
+	{
+		using var g = new Game();
+		g.StartLevel0();
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 30));
+		var result = g.Run("wait 2", "screen");
+		Assert.StartsWith("3/0/-1/", g.Pref("SaveData"));
+		Assert.Equal("37", g.Pref("Coin"));
+		Assert.Contains("texture startex2[3]", result);
+		Assert.Contains("\"first won +20\"", result);
+		Assert.Contains("button \"next\" GUIstyle[5] [360 825 180x90]", result);
+		g.Run("click 450 870", "wait 1");
+		Assert.Equal(-3, g.Start.GUIstate);
+		Assert.Equal(1, g.Field<int>(g.Start, "levelnow"));
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void LossShowsTheShareSurvivedAndGoesBack()
+	{
+		using var g = new Game();
+		g.StartLevel0();
+		g.Run("wait 10");
+		g.Ship.SendMessage("Damage", 5);
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 5));
+		var result = g.Run("wait 10", "screen");
+		Assert.Matches("label \"[1-9][0-9]%\"", result);
+		Assert.Contains("button \"retry\" GUIstyle[5] [360 825 180x90]", result);
+		Assert.DoesNotContain("coins", result);
+		Assert.StartsWith("0/-1/", g.Pref("SaveData"));
+		g.Run("click 270 870", "wait 1");
+		Assert.Equal(1, g.Start.GUIstate);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void PauseResumesAfterACountdownRetriesAndExits()
+	{
+		using var g = new Game();
+		g.StartLevel0();
+		var paused = g.Run("wait 1", "click 76 1123", "wait 1", "screen");
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("label \"Paused\"", paused);
+		Assert.Contains("text GUI-Counter: 3", g.Run("key Escape", "screen"));
+		g.Run("wait 3.1");
+		Assert.Equal(0, g.Start.pausing);
+		Assert.Equal(5, Time.timeScale);
+		var ship = g.Ship;
+		g.Run("click 76 1123", "click 360 740", "wait 1");
+		Assert.Equal(-3, g.Start.GUIstate);
+		Assert.True(ship == null);
+		g.Run("press 517 997", "release", "wait 1");
+		Assert.Equal(2, g.Start.GUIstate);
+		Assert.NotNull(g.Ship);
+		g.Run("click 76 1123", "click 360 830", "wait 1");
+		Assert.Equal(1, g.Start.GUIstate);
+		Assert.Equal(1, Time.timeScale);
+		g.NoErrors();
+	}
+
+	[Fact]
 	public void EscapeOnTheMenuQuits()
 	{
 		using var g = new Game();

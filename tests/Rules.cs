@@ -133,4 +133,21 @@ public class Rules
 		Assert.Empty(g.Round.enemy.Select(e => e.name).Except(seen));
 		g.NoErrors();
 	}
+
+	[Fact]
+	public void WinningTheLastLevelOffersRetryNotNext()
+	{
+		using var g = new Game("SaveData\t" + string.Join("/", Enumerable.Repeat("0", 115)));
+		g.ToMenu();
+		g.ToLevels();
+		for (int i = 0; i < 3; i++) g.Run("press 360 1100", "move 360 100", "release");
+		g.Run("wait 3", "click 540 1040", "wait 1", "press 517 997", "release", "wait 0.1");
+		Assert.Equal(113, g.Field<int>(g.Start, "levelnow"));
+		g.Ship.GetComponent<hpScript>().fakeplayer = true;
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 60));
+		var result = g.Run("wait 2", "screen");
+		Assert.Contains("button \"retry\" GUIstyle[5] [360 825 180x90]", result);
+		Assert.DoesNotContain("\"next\"", result);
+		g.NoErrors();
+	}
 }
