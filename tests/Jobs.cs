@@ -179,6 +179,60 @@ public class Jobs
 		g.NoErrors();
 	}
 
+	/// <summary>81 stars, level 2 (index 1) unlocked without stars, a right hand chosen.</summary>
+	static readonly string[] Stars81 = { "SaveData\t3/0/" + string.Join("/", Enumerable.Repeat("3", 26)), "lefthander\t0" };
+
+	/// <summary>From the splash to a running endless round.</summary>
+	static void StartEndless(Game g)
+	{
+		g.Run("wait 5");
+		g.ToLevels();
+		g.Run("click 360 360", "wait 1", "press 517 997", "release");
+	}
+
+	[Fact]
+	public void EndlessRunsStagesAndSavesTheBest()
+	{
+		using var g = new Game(Stars81);
+		StartEndless(g);
+		Assert.Contains("text GUI-Level: Endless Lab 2", g.Run("wait 10.5", "screen"));
+		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("heart"));
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 120), "the endless round ends when the player dies");
+		int stages = -g.Round.level, best = int.Parse(g.Pref("endlesshighscore"));
+		var result = g.Run("wait 2", "screen");
+		Assert.True(best >= 10 * (stages - 1) && best > 0);
+		Assert.Contains($"label \"Endless lab {stages}\"", result);
+		Assert.Contains("label \"new record\"", result);
+		Assert.True(result.Contains($"label \"{best}\"") || result.Contains($"label \"{best + 1}\""), "the seconds survived, rounded");
+		Assert.Contains("label \"sec survived\"", result);
+		Assert.True(int.Parse(g.Pref("Coin")) >= 5 * stages);
+		Assert.Contains($"button \"{best} sec\"", g.Run("click 270 870", "wait 2", "screen"));
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void LeaderboardsShowTheStarTotalAndTheEndlessRecord()
+	{
+		using var g = new Game(Stars81);
+		g.Run("wait 5");
+		g.ToLevels();
+		g.Run("click 360 720", "wait 1", "press 517 997", "release");
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 40));
+		int stars = g.Start.totalstar();
+		Assert.True(stars > 81);
+		g.Run("wait 2", "click 270 870", "wait 2", "click 360 360", "wait 1", "press 517 997", "release");
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 120));
+		g.Run("wait 2");
+		int from = g.Output.ToString().Length;
+		g.Run("click 360 240");
+		Assert.Equal($"[leaderboards]\n  endless: {g.Start.endlesshighscore}\n  stars: {stars}\n", g.Output.ToString().Substring(from).Replace("\r", ""));
+		g.Run("click 270 870", "wait 2");
+		from = g.Output.ToString().Length;
+		g.Run("click 684 153");
+		Assert.StartsWith("[leaderboards]", g.Output.ToString().Substring(from));
+		g.NoErrors();
+	}
+
 	[Fact]
 	public void EscapeOnTheMenuQuits()
 	{
