@@ -234,6 +234,71 @@ public class Jobs
 	}
 
 	[Fact]
+	public void RewardedVideoCreditsTheCoinsAgain()
+	{
+		using var g = new Game(Stars81);
+		g.Run("wait 5");
+		g.ToLevels();
+		g.Run("click 360 720", "wait 1", "press 517 997", "release");
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 40));
+		int coins = int.Parse(g.Pref("Coin")), added = g.Start.coinsadded;
+		Assert.Contains($"button \"add {added + 100} more coins\"", g.Run("wait 2", "screen"));
+		var after = g.Run("click 387 987", "wait 0.1", "screen");
+		Assert.Contains("[ad] rewardedVideo played to the end", g.Output.ToString());
+		Assert.Equal(coins + added, int.Parse(g.Pref("Coin")));
+		Assert.Contains($"label \"added {added + 100} coins\"", after);
+		Assert.DoesNotContain("more coins", after);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void CharactersAreSelectedAndDrawnForCoins()
+	{
+		using var g = new Game("Coin\t300", "lefthander\t0", "charactersave\t1,1", "characterid\t0");
+		g.Run("wait 5", "click 360 1005", "wait 1");
+		Assert.Equal(4, g.Start.GUIstate);
+		g.Run("click 553 522");
+		Assert.Equal("1", g.Pref("characterid"));
+		for (int draw = 1; draw <= 3; draw++)
+		{
+			int owned = g.Start.characterown.Sum();
+			var reveal = g.Run("click 603 57", "wait 1", "click 360 600", "wait 2", "screen");
+			Assert.Equal(300 - 100 * draw, int.Parse(g.Pref("Coin")));
+			int id = g.Start.charactername.ToList().FindIndex(n => reveal.Contains($"label \"{n}\""));
+			Assert.Contains($"sprite Player: charactersprite[{id}]", reveal);
+			Assert.Equal(g.Start.characterrare[id] == 1, reveal.Contains("text rare: rare"));
+			Assert.Equal(g.Start.characterrare[id] == 2, reveal.Contains("text legendary: legendary"));
+			Assert.Equal(owned < g.Start.characterown.Sum(), reveal.Contains("text new: new"));
+			Assert.Equal("1", g.Pref("charactersave").Split(',')[id]);
+			g.Run("click 360 1045", "wait 1");
+		}
+		Assert.Contains("button \"100 coins draw\"", g.Screen());
+		g.Run("click 603 57", "wait 1");
+		Assert.Equal(4, g.Start.GUIstate);
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void ProgressSurvivesARestart()
+	{
+		using var g = new Game();
+		g.StartLevel0();
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 30));
+		g.Run("wait 2", "click 270 870", "wait 1", "key Escape", "wait 1", "click 135 45");
+		Assert.Equal("1", g.Pref("mutemusic"));
+		g.Restart();
+		var menu = g.Run("wait 5", "screen");
+		Assert.DoesNotContain("Right handed", menu);
+		Assert.Contains("texture tex[8] [90 9 72x72]", menu);
+		Assert.False(g.Start.bgm.isPlaying);
+		var levels = g.Run("click 360 700", "wait 5", "screen");
+		Assert.Contains("button \"2\" GUIstyle[1] [270 630 180x180]", levels);
+		Assert.Contains("texture startex[3] [90 693 180x180]", levels);
+		Assert.Contains("label \"37\" GUIstyle[7]", levels);
+		g.NoErrors();
+	}
+
+	[Fact]
 	public void EscapeOnTheMenuQuits()
 	{
 		using var g = new Game();

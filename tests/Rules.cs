@@ -150,4 +150,33 @@ public class Rules
 		Assert.DoesNotContain("\"next\"", result);
 		g.NoErrors();
 	}
+
+	[Fact]
+	public void UnlockAllOwnsEveryCharacterAndOpensEveryLevel()
+	{
+		using var g = new Game();
+		g.ToMenu();
+		Assert.False(g.Start.checkallunlocked());
+		g.Start.UnlockAll();
+		g.Start.ShowLeaderboard2(1);
+		Assert.True(g.Start.checkallunlocked());
+		Assert.Equal(Enumerable.Repeat("0", 115), g.Pref("SaveData").Split('/'));
+		Assert.Equal(Enumerable.Repeat("1", 30), g.Pref("charactersave").Split(','));
+		g.Restart();
+		g.ToLevels();
+		Assert.Contains("button \"2\" GUIstyle[1] [270 630 180x180]", g.Run("wait 5", "click 360 700", "wait 2", "screen"));
+		g.NoErrors();
+	}
+
+	[Fact]
+	public void CharacterThirteenEarnsTenPercentMoreCoins()
+	{
+		using var g = new Game("charactersave\t" + string.Join(",", Enumerable.Range(0, 30).Select(i => i == 0 || i == 13 ? 1 : 0)), "characterid\t13");
+		g.StartLevel0();
+		Assert.Equal(13, g.Ship.GetComponent<PlayerScript>().playerid);
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 30));
+		Assert.Equal(5, g.Field<int>(g.Start, "lefthp"));
+		Assert.Equal("41", g.Pref("Coin"));
+		g.NoErrors();
+	}
 }
