@@ -29,15 +29,23 @@ public class Game : IDisposable
 
 	public void Dispose() => File.Delete(prefs);
 
+	/// <summary>Runs one command and returns what it printed.</summary>
+	public string Printed(string command)
+	{
+		var text = Output.GetStringBuilder();
+		int from = text.Length;
+		Player.Run(command);
+		return text.ToString(from, text.Length - from);
+	}
+
 	/// <summary>Runs the commands and returns what the last "screen" among them printed.</summary>
 	public string Run(params string[] commands)
 	{
 		string last = "";
 		foreach (var c in commands)
 		{
-			int from = Output.ToString().Length;
-			Player.Run(c);
-			if (c == "screen") last = Output.ToString().Substring(from);
+			var printed = Printed(c);
+			if (c == "screen") last = printed;
 		}
 		return last;
 	}
@@ -63,6 +71,9 @@ public class Game : IDisposable
 		ToLevels();
 		Run("click 180 720", "click 360 600", "click 360 600", "click 360 600", "click 360 600", "wait 1", "click 360 600", "wait 1", "press 517 997", "release");
 	}
+
+	/// <summary>Taps a cell of level select at a screen point, then holds the start button.</summary>
+	public void Play(int x, int y) => Run($"click {x} {y}", "wait 1", "press 517 997", "release");
 
 	/// <summary>Waits in steps of a tenth of a second, at most the given seconds, until the condition holds.</summary>
 	public bool WaitFor(Func<bool> condition, float seconds)

@@ -187,7 +187,7 @@ public class Jobs
 	{
 		g.Run("wait 5");
 		g.ToLevels();
-		g.Run("click 360 360", "wait 1", "press 517 997", "release");
+		g.Play(360, 360);
 	}
 
 	[Fact]
@@ -216,20 +216,17 @@ public class Jobs
 		using var g = new Game(Stars81);
 		g.Run("wait 5");
 		g.ToLevels();
-		g.Run("click 360 720", "wait 1", "press 517 997", "release");
+		g.Play(360, 720);
 		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 40));
 		int stars = g.Start.totalstar();
 		Assert.True(stars > 81);
-		g.Run("wait 2", "click 270 870", "wait 2", "click 360 360", "wait 1", "press 517 997", "release");
+		g.Run("wait 2", "click 270 870", "wait 2");
+		g.Play(360, 360);
 		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 120));
 		g.Run("wait 2");
-		int from = g.Output.ToString().Length;
-		g.Run("click 360 240");
-		Assert.Equal($"[leaderboards]\n  endless: {g.Start.endlesshighscore}\n  stars: {stars}\n", g.Output.ToString().Substring(from).Replace("\r", ""));
+		Assert.Equal($"[leaderboards]\n  endless: {g.Start.endlesshighscore}\n  stars: {stars}\n", g.Printed("click 360 240").Replace("\r", ""));
 		g.Run("click 270 870", "wait 2");
-		from = g.Output.ToString().Length;
-		g.Run("click 684 153");
-		Assert.StartsWith("[leaderboards]", g.Output.ToString().Substring(from));
+		Assert.StartsWith("[leaderboards]", g.Printed("click 684 153"));
 		g.NoErrors();
 	}
 
@@ -239,7 +236,7 @@ public class Jobs
 		using var g = new Game(Stars81);
 		g.Run("wait 5");
 		g.ToLevels();
-		g.Run("click 360 720", "wait 1", "press 517 997", "release");
+		g.Play(360, 720);
 		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 40));
 		int coins = int.Parse(g.Pref("Coin")), added = g.Start.coinsadded;
 		Assert.Contains($"button \"add {added + 100} more coins\"", g.Run("wait 2", "screen"));

@@ -141,7 +141,9 @@ public class Rules
 		g.ToMenu();
 		g.ToLevels();
 		for (int i = 0; i < 3; i++) g.Run("press 360 1100", "move 360 100", "release");
-		g.Run("wait 3", "click 540 1040", "wait 1", "press 517 997", "release", "wait 0.1");
+		g.Run("wait 3");
+		g.Play(540, 1040);
+		g.Run("wait 0.1");
 		Assert.Equal(113, g.Field<int>(g.Start, "levelnow"));
 		g.Ship.GetComponent<hpScript>().fakeplayer = true;
 		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 60));
@@ -163,8 +165,9 @@ public class Rules
 		Assert.Equal(Enumerable.Repeat("0", 115), g.Pref("SaveData").Split('/'));
 		Assert.Equal(Enumerable.Repeat("1", 30), g.Pref("charactersave").Split(','));
 		g.Restart();
+		g.Run("wait 5");
 		g.ToLevels();
-		Assert.Contains("button \"2\" GUIstyle[1] [270 630 180x180]", g.Run("wait 5", "click 360 700", "wait 2", "screen"));
+		Assert.Contains("button \"2\" GUIstyle[1] [270 630 180x180]", g.Screen());
 		g.NoErrors();
 	}
 
