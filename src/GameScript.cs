@@ -612,8 +612,9 @@ public class GameScript : MonoBehaviour
             case 2:
                 Instantiate(endgameeffectloss, new Vector3(0, 0, 0), Quaternion.identity);
                 // The record effect is shown only in endless mode, where level is negative, and
-                // only when the stored highscore is below this value.
-                if ((GetComponent<StartScript>().endlesshighscore < (Time.time - (leveltimer / 5))) && level < 0)
+                // only when the stored highscore is below the seconds survived that GameOver2
+                // counts after the 3-second wait below.
+                if ((GetComponent<StartScript>().endlesshighscore < (int)((Time.time + 3 - leveltimer) / 5f)) && level < 0)
                 {
                     Instantiate(effectendlessnewrecord, new Vector3(0, 1, 0), Quaternion.identity);
                 }

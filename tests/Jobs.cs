@@ -197,7 +197,9 @@ public class Jobs
 		StartEndless(g);
 		Assert.Contains("text GUI-Level: Endless Lab 2", g.Run("wait 10.5", "screen"));
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("heart"));
-		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 120), "the endless round ends when the player dies");
+		Assert.True(g.WaitFor(() => g.Field<int>(g.Round, "leveling") == 0, 120), "the endless round ends when the player dies");
+		Assert.Contains("text NewRecordEffect(Clone): new record", g.Screen());
+		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 5));
 		int stages = -g.Round.level, best = int.Parse(g.Pref("endlesshighscore"));
 		var result = g.Run("wait 2", "screen");
 		Assert.True(best >= 10 * (stages - 1) && best > 0);
@@ -207,6 +209,23 @@ public class Jobs
 		Assert.Contains("label \"sec survived\"", result);
 		Assert.True(int.Parse(g.Pref("Coin")) >= 5 * stages);
 		Assert.Contains($"button \"{best} sec\"", g.Run("click 270 870", "wait 2", "screen"));
+		// Runs that end at a chosen survived time; GameOver2 counts 3 real seconds, 0.6 survived seconds, later.
+		string EndAt(float survived)
+		{
+			g.Play(360, 360);
+			g.Ship.GetComponent<hpScript>().fakeplayer = true;
+			Assert.True(g.WaitFor(() => (Time.time - g.Round.leveltimer) / 5 >= survived, survived + 1));
+			g.Ship.GetComponent<hpScript>().fakeplayer = false;
+			g.Ship.SendMessage("Damage", 99);
+			var loss = g.Run("wait 0.1", "screen");
+			Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 5));
+			g.Run("wait 2", "click 270 870", "wait 2");
+			return loss;
+		}
+		Assert.DoesNotContain("NewRecordEffect", EndAt(best - 0.2f));
+		Assert.Equal(best.ToString(), g.Pref("endlesshighscore"));
+		Assert.Contains("text NewRecordEffect(Clone): new record", EndAt(best + 0.45f));
+		Assert.Equal((best + 1).ToString(), g.Pref("endlesshighscore"));
 		g.NoErrors();
 	}
 
