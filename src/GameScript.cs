@@ -827,8 +827,8 @@ public class GameScript : MonoBehaviour
         {
             string[] temparr2 = temparr[i].Split(","[0]);
             // The id and amount are parsed as integers, and the delay and interval as floats so
-            // values such as 1.5 work.
-            levelspawndata[i] = new Vector4(float.Parse(temparr2[0]), int.Parse(temparr2[1]), int.Parse(temparr2[2]), float.Parse(temparr2[3]));
+            // values such as 1.5 work on any device locale.
+            levelspawndata[i] = new Vector4(float.Parse(temparr2[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(temparr2[1]), int.Parse(temparr2[2]), float.Parse(temparr2[3], System.Globalization.CultureInfo.InvariantCulture));
         }
 
     }

@@ -1766,9 +1766,9 @@ public partial class StartScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Win handler. Example: lefthp 3 and levelnames (1, 2) give round(3 * 3 + (1 + 1 + 2 + 1)) =
-	/// 14 coins, plus 20 on a first clear = 34, and character 13 raises that to round(37.4) = 37.
-	/// The level's best stars are raised, the next level is unlocked and the stars are saved.
+	/// Win handler. Example: lefthp 3 on the level with levelnames (1, 2) gives
+	/// round(3 * 3 + (1 + 1 + 2 + 1)) = 14 coins, plus 20 on a first clear = 34, and character 13
+	/// raises that to round(37.4) = 37. The level's best stars are raised, the next level is unlocked and the stars are saved.
 	/// </summary>
 	public virtual void WinGame(int hp)
 	{
@@ -1783,8 +1783,7 @@ public partial class StartScript : MonoBehaviour
 		leftpercentage = 0f;
 		showpercentage = 100f;
 		coinsaddedlerp = 0f;
-		// levelnames is refreshed only further down, so the value used here is the one stored at
-		// the end of the previous result.
+		levelnames = getlevelname(levelnow);
 		coinsadded = (int)(coinsadded + Mathf.Round((float)lefthp * 3f + (levelnames.x + 1f + levelnames.y + 1f) * 1f));
 		// A level that is unlocked but has no stars yet (0) counts as a first clear.
 		if (levelstar[levelnow] == 0)
@@ -2215,16 +2214,16 @@ public partial class StartScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Result callback for a rewarded video: a finished view credits coinsadded a second time and
-	/// turns the result-screen offer into an "added" label; skipped or failed views are only
-	/// logged.
+	/// Result callback for a rewarded video: a finished view credits the amount that the offer
+	/// shows (coinsadded, at least 10, plus 100) and turns the result-screen offer into an "added"
+	/// label; skipped or failed views are only logged.
 	/// </summary>
 	public virtual void HandleShowResult(ShowResult result)
 	{
 		ShowResult showResult = result;
 		if (showResult == ShowResult.Finished)
 		{
-			updatecoin(coins + coinsadded);
+			updatecoin(coins + Mathf.Clamp(coinsadded, 10, coinsadded) + 100);
 			advertised = 1;
 		}
 		else if (showResult == ShowResult.Skipped)

@@ -2,8 +2,8 @@
  * Tracks hit points for players and enemies and turns collisions into damage. Bullet triggers and
  * enemy contact send a Damage message, Damage filters it using the PlayerScript's playerid and
  * skill state, and hit subtracts points, spawns an effect and sends Kill once hp reaches 0. Damage
- * and death effects are parented to the scene object named EmptyEnemy, which Update looks up
- * whenever the cached reference is null. A player who touches a heart regains one point, never
+ * and death effects are parented to the scene object named EmptyEnemy, which Start looks up and
+ * Update looks up again whenever the cached reference is null. A player who touches a heart regains one point, never
  * above mhp.
  */
 using UnityEngine;
@@ -23,6 +23,9 @@ public class hpScript : MonoBehaviour {
 	private GameObject spawnparent;
 
     void Start(){
+        // Looked up here as well, so a hit in the first physics step, before the first Update,
+        // can parent its effect.
+        spawnparent = GameObject.Find("EmptyEnemy").gameObject;
 	}
 	
 	void Update () {

@@ -250,18 +250,18 @@ public class Jobs
 	}
 
 	[Fact]
-	public void RewardedVideoCreditsTheCoinsAgain()
+	public void RewardedVideoCreditsTheAmountItShows()
 	{
 		using var g = new Game(Stars81);
 		g.Run("wait 5");
 		g.ToLevels();
 		g.Play(360, 720);
 		Assert.True(g.WaitFor(() => g.Start.GUIstate == 3, 40));
-		int coins = int.Parse(g.Pref("Coin")), added = g.Start.coinsadded;
+		int coins = int.Parse(g.Pref("Coin")), added = System.Math.Max(g.Start.coinsadded, 10);
 		Assert.Contains($"button \"add {added + 100} more coins\"", g.Run("wait 2", "screen"));
 		var after = g.Run("click 387 987", "wait 0.1", "screen");
 		Assert.Contains("[ad] rewardedVideo played to the end", g.Output.ToString());
-		Assert.Equal(coins + added, int.Parse(g.Pref("Coin")));
+		Assert.Equal(coins + added + 100, int.Parse(g.Pref("Coin")));
 		Assert.Contains($"label \"added {added + 100} coins\"", after);
 		Assert.DoesNotContain("more coins", after);
 		g.NoErrors();

@@ -69,7 +69,10 @@ public class Rules
 	{
 		using var g = new Game();
 		g.Run("wait 0.1");
-		g.Round.Copydata(18);
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { g.Round.Copydata(18); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		var groups = g.Field<Vector4[]>(g.Round, "levelspawndata");
 		Assert.Equal(new[] { new Vector4(0, 4, 1, 0), new Vector4(5, 4, 10, 1.5f) }, groups);
 	}
