@@ -1768,7 +1768,8 @@ public partial class StartScript : MonoBehaviour
 	/// <summary>
 	/// Win handler. Example: lefthp 3 on the level with levelnames (1, 2) gives
 	/// round(3 * 3 + (1 + 1 + 2 + 1)) = 14 coins, plus 20 on a first clear = 34, and character 13
-	/// raises that to round(37.4) = 37. The level's best stars are raised, the next level is unlocked and the stars are saved.
+	/// raises that to round(37.4) = 37. The level's best stars are raised, the next level is
+	/// unlocked and the stars are saved.
 	/// </summary>
 	public virtual void WinGame(int hp)
 	{
@@ -1807,7 +1808,6 @@ public partial class StartScript : MonoBehaviour
 		savethis(levelnow + 1, 0);
 		// Must follow the star update so that the new total can unlock chapter openers.
 		checkunlocknewlevel();
-		levelnames = getlevelname(levelnow);
 		gameObject.SendMessage("UpdateStarLeaderboard", totalstar());
 		advertised = 0;
 		nextvideo--;

@@ -3,8 +3,8 @@
  * enemy contact send a Damage message, Damage filters it using the PlayerScript's playerid and
  * skill state, and hit subtracts points, spawns an effect and sends Kill once hp reaches 0. Damage
  * and death effects are parented to the scene object named EmptyEnemy, which Start looks up and
- * Update looks up again whenever the cached reference is null. A player who touches a heart regains one point, never
- * above mhp.
+ * Update looks up again whenever the cached reference is null. A player who touches a heart
+ * regains one point, never above mhp.
  */
 using UnityEngine;
 
