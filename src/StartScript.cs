@@ -11,7 +11,6 @@
  */
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityScript.Lang;
@@ -426,8 +425,7 @@ public partial class StartScript : MonoBehaviour
 		// Finds "GUI-Tutorial-1" to "GUI-Tutorial-4" and stores them under the matching index.
 		for (index = 1; index <= 4; index++)
 		{
-			object arg = RuntimeServices.op_Addition("GUI-Tutorial-", index);
-			tutorialobj[index] = GameObject.Find(arg.ToString()).gameObject;
+			tutorialobj[index] = GameObject.Find("GUI-Tutorial-" + index).gameObject;
 		}
 		drawbackground = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Background").gameObject;
 		draweffect = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Effect").gameObject;
@@ -894,16 +892,16 @@ public partial class StartScript : MonoBehaviour
 			// number and time survived.
 			if (levelnow >= 0)
 			{
-				leveltitle = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Lab ", levelnames.x + 1f), "."), levelnames.y + 1f);
-				resulttext = RuntimeServices.op_Addition(Mathf.Round(100f - showpercentage), "%");
+				leveltitle = "Lab " + (levelnames.x + 1f) + "." + (levelnames.y + 1f);
+				resulttext = Mathf.Round(100f - showpercentage) + "%";
 				resultsubtext = "survived";
 			}
 			else
 			{
 				// Endless levels use a negative level value in GameScript, so negating it gives
 				// the number shown.
-				leveltitle = RuntimeServices.op_Addition("Endless lab ", -((GameScript)GetComponent(typeof(GameScript))).level);
-				resulttext = RuntimeServices.op_Addition(string.Empty, lefttime);
+				leveltitle = "Endless lab " + -((GameScript)GetComponent(typeof(GameScript))).level;
+				resulttext = lefttime.ToString();
 				resultsubtext = "sec survived";
 				MonoBehaviour.print(endlessnewrecord);
 				if (endlessnewrecord == 1)
@@ -953,10 +951,10 @@ public partial class StartScript : MonoBehaviour
 			if (coinsadded != 0)
 			{
 				coinsaddedlerp = Mathf.Lerp(coinsaddedlerp, coinsadded, Time.deltaTime);
-				GUI.Label(new Rect(sw / 2f - 200f * sr, 100f * sr, 400f * sr, 100f * sr), RuntimeServices.op_Addition("+", Mathf.Round(coinsaddedlerp)).ToString(), GUIstyle[15]);
+				GUI.Label(new Rect(sw / 2f - 200f * sr, 100f * sr, 400f * sr, 100f * sr), "+" + Mathf.Round(coinsaddedlerp), GUIstyle[15]);
 				if (newlevelunlocked == 1)
 				{
-					GUI.Label(new Rect(sw / 2f - 200f * sr, 130f * sr, 400f * sr, 100f * sr), RuntimeServices.op_Addition("first won +", 20).ToString(), GUIstyle[15]);
+					GUI.Label(new Rect(sw / 2f - 200f * sr, 130f * sr, 400f * sr, 100f * sr), "first won +20", GUIstyle[15]);
 				}
 				if (advertised == 0)
 				{
@@ -976,7 +974,7 @@ public partial class StartScript : MonoBehaviour
 					GUI.DrawTexture(new Rect(sw / 2f - 210f * sr + 30f * sr, sh / 2f + 400f * sr, 60f * sr, 60f * sr), tex[9]);
 					// Shown amount is at least 10 plus 100. Example: coinsadded 14 shows "add 114
 					// more coins", and coinsadded 3 clamps up to 10 and shows 110.
-					if (GUI.Button(new Rect(sw / 2f - 150f * sr + 30f * sr, sh / 2f + 400f * sr, 300f * sr, 60f * sr), RuntimeServices.op_Addition(RuntimeServices.op_Addition("add ", Mathf.Clamp(coinsadded, 10, coinsadded) + 100), " more coins"), GUIstyle[13]))
+					if (GUI.Button(new Rect(sw / 2f - 150f * sr + 30f * sr, sh / 2f + 400f * sr, 300f * sr, 60f * sr), "add " + (Mathf.Clamp(coinsadded, 10, coinsadded) + 100) + " more coins", GUIstyle[13]))
 					{
 						if (muteeffect == 0)
 						{
@@ -1000,7 +998,7 @@ public partial class StartScript : MonoBehaviour
 					tint = GUI.color;
 					tint.a = lerp[3];
 					GUI.color = tint;
-					GUI.Label(new Rect(sw / 2f - 150f * sr, sh / 2f + 400f * sr, 300f * sr, 60f * sr), RuntimeServices.op_Addition(RuntimeServices.op_Addition("added ", Mathf.Clamp(coinsadded, 10, coinsadded) + 100), " coins"), GUIstyle[15]);
+					GUI.Label(new Rect(sw / 2f - 150f * sr, sh / 2f + 400f * sr, 300f * sr, 60f * sr), "added " + (Mathf.Clamp(coinsadded, 10, coinsadded) + 100) + " coins", GUIstyle[15]);
 				}
 			}
 			GUI.color = Color.white;
@@ -1114,7 +1112,7 @@ public partial class StartScript : MonoBehaviour
 			{
 				GUI.color = Color.grey;
 			}
-			if (GUI.Button(new Rect(sw - 250f * sr, 30f * sr, 240f * sr, 60f * sr), RuntimeServices.op_Addition(drawcost, " coins draw"), GUIstyle[13]))
+			if (GUI.Button(new Rect(sw - 250f * sr, 30f * sr, 240f * sr, 60f * sr), drawcost + " coins draw", GUIstyle[13]))
 			{
 				if (muteeffect == 0)
 				{
@@ -1234,7 +1232,7 @@ public partial class StartScript : MonoBehaviour
 		// Shows the drawn character's name; back resets the effects and hides the draw scene.
 		case 6:
 			GUI.color = Color.white;
-			GUI.Label(new Rect(sw / 2f - 400f * sr, (float)sh - 300f * sr, 800f * sr, 65f * sr), RuntimeServices.op_Addition(string.Empty, charactername[ranc]).ToString(), GUIstyle[16]);
+			GUI.Label(new Rect(sw / 2f - 400f * sr, (float)sh - 300f * sr, 800f * sr, 65f * sr), charactername[ranc], GUIstyle[16]);
 			if (GUI.Button(new Rect(sw / 2f - 100f * sr, (float)sh - 200f * sr, 200f * sr, 65f * sr), "back", GUIstyle[13]))
 			{
 				if (muteeffect == 0)
@@ -1339,7 +1337,7 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = alpha;
 			GUI.color = tint;
-			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 40f * sr, (float)sw - 210f * sr - iconsize, iconsize), RuntimeServices.op_Addition(characterdescription[index], string.Empty).ToString(), GUIstyle[12]);
+			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 40f * sr, (float)sw - 210f * sr - iconsize, iconsize), characterdescription[index], GUIstyle[12]);
 			// Rare names are purple and legendary names yellow; commons keep the colour from the
 			// description label.
 			if (characterrare[index] == 1)
@@ -1353,7 +1351,7 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = alpha;
 			GUI.color = tint;
-			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 30f * sr, (float)sw, iconsize), RuntimeServices.op_Addition(charactername[index], string.Empty).ToString(), GUIstyle[11]);
+			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 30f * sr, (float)sw, iconsize), charactername[index], GUIstyle[11]);
 		}
 		// After the loop index equals the character count, so this clamp lets the last row scroll
 		// to about 300 * sr above the bottom, and the top stops at 100 * sr.
@@ -1390,7 +1388,7 @@ public partial class StartScript : MonoBehaviour
 		pausing = 2;
 		while (Time.realtimeSinceStartup < waittime)
 		{
-			((TextMesh)CounterObj.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(string.Empty, Mathf.Round(waittime - Time.realtimeSinceStartup)).ToString();
+			((TextMesh)CounterObj.GetComponent(typeof(TextMesh))).text = Mathf.Round(waittime - Time.realtimeSinceStartup).ToString();
 			yield return null;
 		}
 		((TextMesh)CounterObj.GetComponent(typeof(TextMesh))).text = string.Empty;
@@ -1581,7 +1579,7 @@ public partial class StartScript : MonoBehaviour
 		GUI.color = tint;
 		if (guitotalstar >= endlessrequirestar)
 		{
-			if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize * 3f, cellsize), RuntimeServices.op_Addition(string.Empty, endlesshighscore).ToString() + " sec", GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
+			if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize * 3f, cellsize), endlesshighscore + " sec", GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
 			{
 				if (muteeffect == 0)
 				{
@@ -1598,7 +1596,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		else
 		{
-			GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), RuntimeServices.op_Addition(string.Empty, endlessrequirestar).ToString(), GUIstyle[8]);
+			GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), endlessrequirestar.ToString(), GUIstyle[8]);
 			GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize, cellsize), tex[6]);
 		}
 		for (index = 0; index < Extensions.get_length(level); index++)
@@ -1608,7 +1606,7 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = lerp[1] * (1f - lerp[0]);
 			GUI.color = tint;
-			GUI.Label(new Rect(0f, scrolly + cellsize * row + (float)sh * lerp[0], sw, cellsize), RuntimeServices.op_Addition(string.Empty, leveltext[index]).ToString(), GUIstyle[2]);
+			GUI.Label(new Rect(0f, scrolly + cellsize * row + (float)sh * lerp[0], sw, cellsize), leveltext[index], GUIstyle[2]);
 			// Records the chapter of the last title row that is not below the middle of the
 			// screen.
 			if (!(scrolly + cellsize * row > sh / 2f))
@@ -1630,7 +1628,7 @@ public partial class StartScript : MonoBehaviour
 				// buttons.
 				if (GUIstate != 1)
 				{
-					GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), RuntimeServices.op_Addition(string.Empty, column + 1).ToString(), GUIstyle[1]);
+					GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]);
 				}
 				else
 				{
@@ -1667,13 +1665,13 @@ public partial class StartScript : MonoBehaviour
 						// required star count over a star icon.
 						if (levelrequirestar[levelid - 1] != 0)
 						{
-							GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), RuntimeServices.op_Addition(string.Empty, levelrequirestar[levelid - 1]).ToString(), GUIstyle[8]);
+							GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), levelrequirestar[levelid - 1].ToString(), GUIstyle[8]);
 							GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), tex[6]);
 						}
 					}
 					else
 					{
-						if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), RuntimeServices.op_Addition(string.Empty, column + 1).ToString(), GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
+						if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
 						{
 							if (muteeffect == 0)
 							{
@@ -1811,7 +1809,7 @@ public partial class StartScript : MonoBehaviour
 		gameObject.SendMessage("UpdateStarLeaderboard", totalstar());
 		advertised = 0;
 		nextvideo--;
-		MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Saved", levelnow), lefthp).ToString());
+		MonoBehaviour.print("Saved" + levelnow + lefthp);
 		saveall();
 	}
 
@@ -1894,12 +1892,12 @@ public partial class StartScript : MonoBehaviour
 		int index = default(int);
 		string text = string.Empty;
 		levelstar[0] = 0;
-		text = RuntimeServices.op_Addition(text, levelstar[index]).ToString();
+		text += levelstar[index];
 		for (index = 1; index < Extensions.get_length(levelstar); index++)
 		{
 			levelstar[index] = -1;
-			text = RuntimeServices.op_Addition(text, "/");
-			text = RuntimeServices.op_Addition(text, levelstar[index]).ToString();
+			text += "/";
+			text += levelstar[index];
 		}
 		PlayerPrefs.SetString("SaveData", text);
 	}
@@ -1915,9 +1913,9 @@ public partial class StartScript : MonoBehaviour
 		{
 			if (index != 0)
 			{
-				text = RuntimeServices.op_Addition(text, "/");
+				text += "/";
 			}
-			text = RuntimeServices.op_Addition(text, levelstar[index]).ToString();
+			text += levelstar[index];
 		}
 		PlayerPrefs.SetString("SaveData", text);
 	}
@@ -1935,9 +1933,9 @@ public partial class StartScript : MonoBehaviour
 		{
 			if (index != 0)
 			{
-				text = RuntimeServices.op_Addition(text, "/");
+				text += "/";
 			}
-			text = RuntimeServices.op_Addition(text, "0");
+			text += "0";
 		}
 		PlayerPrefs.SetString("SaveData", text);
 		for (index = 0; index < Extensions.get_length(characterown); index++)
@@ -1957,7 +1955,7 @@ public partial class StartScript : MonoBehaviour
 		{
 			levelstar[level] = star;
 		}
-		MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("really saved", level), ","), star), ","), levelstar[level]).ToString());
+		MonoBehaviour.print("really saved" + level + "," + star + "," + levelstar[level]);
 	}
 
 	/// <summary>
@@ -2051,9 +2049,9 @@ public partial class StartScript : MonoBehaviour
 		{
 			if (index != 0)
 			{
-				text = RuntimeServices.op_Addition(text, ",");
+				text += ",";
 			}
-			text = RuntimeServices.op_Addition(text, characterown[index]).ToString();
+			text += characterown[index];
 		}
 		PlayerPrefs.SetString("charactersave", text);
 		PlayerPrefs.SetInt("characterid", characterid);
@@ -2106,7 +2104,7 @@ public partial class StartScript : MonoBehaviour
 		tint.a = alpha;
 		GUI.color = tint;
 		coinslerp = Mathf.Lerp(coinslerp, coins, Time.deltaTime * 2f);
-		GUI.Label(new Rect((float)sw / 2f - 240f * sr, 0f, 240f * sr, 120f * sr), RuntimeServices.op_Addition(string.Empty, Mathf.Round(coinslerp)).ToString(), GUIstyle[7]);
+		GUI.Label(new Rect((float)sw / 2f - 240f * sr, 0f, 240f * sr, 120f * sr), Mathf.Round(coinslerp).ToString(), GUIstyle[7]);
 	}
 
 	/// <summary>
@@ -2328,7 +2326,7 @@ public partial class StartScript : MonoBehaviour
 		tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		GUI.Label(new Rect((float)sw - 300f * sr, 0f * sr, 200f * sr, 100f * sr), RuntimeServices.op_Addition(guitotalstar, string.Empty), GUIstyle[7]);
+		GUI.Label(new Rect((float)sw - 300f * sr, 0f * sr, 200f * sr, 100f * sr), guitotalstar.ToString(), GUIstyle[7]);
 	}
 
 	/// <summary>
