@@ -468,7 +468,7 @@ public partial class StartScript : MonoBehaviour
 		lerp[1] = 1f;
 		lerp[2] = 2f;
 		leveltotal = 0;
-		for (index = 0; index < Extensions.get_length(level); index++)
+		for (index = 0; index < level.Length; index++)
 		{
 			leveltotal += level[index];
 		}
@@ -477,7 +477,7 @@ public partial class StartScript : MonoBehaviour
 		levelstar = new int[leveltotal + 1];
 		levelrequirestar = new int[leveltotal + 1];
 		getall();
-		characterown = new int[Extensions.get_length(charactertex)];
+		characterown = new int[charactertex.Length];
 		getcharacter();
 		getcoin();
 		Initendlesshighscore(0);
@@ -1194,7 +1194,7 @@ public partial class StartScript : MonoBehaviour
 				// Draws random indexes until one has the rarity tier rolled earlier.
 				for (; ; )
 				{
-					ranc = UnityEngine.Random.Range(0, Extensions.get_length(charactertex));
+					ranc = UnityEngine.Random.Range(0, charactertex.Length);
 					if (characterrare[ranc] == drawrarity)
 					{
 						break;
@@ -1282,7 +1282,7 @@ public partial class StartScript : MonoBehaviour
 		int index = default(int);
 		float iconsize = 150f * sr;
 		Color tint;
-		for (index = 0; index < Extensions.get_length(charactertex); index++)
+		for (index = 0; index < charactertex.Length; index++)
 		{
 			if (characterid == index)
 			{
@@ -1599,7 +1599,7 @@ public partial class StartScript : MonoBehaviour
 			GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), endlessrequirestar.ToString(), GUIstyle[8]);
 			GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize, cellsize), tex[6]);
 		}
-		for (index = 0; index < Extensions.get_length(level); index++)
+		for (index = 0; index < level.Length; index++)
 		{
 			row++;
 			GUI.color = Color.black;
@@ -1820,7 +1820,7 @@ public partial class StartScript : MonoBehaviour
 	public virtual void Getmpos()
 	{
 		int index = default(int);
-		for (index = 0; index < Extensions.get_length(mpos); index++)
+		for (index = 0; index < mpos.Length; index++)
 		{
 			lmpos[index] = mpos[index];
 		}
@@ -1867,7 +1867,7 @@ public partial class StartScript : MonoBehaviour
 			if (text.IndexOf("/") != -1)
 			{
 				string[] array = text.Split("/"[(0)]);
-				for (index = 0; index < Extensions.get_length(array); index++)
+				for (index = 0; index < array.Length; index++)
 				{
 					if (!string.IsNullOrEmpty(array[index]))
 					{
@@ -1893,7 +1893,7 @@ public partial class StartScript : MonoBehaviour
 		string text = string.Empty;
 		levelstar[0] = 0;
 		text += levelstar[index];
-		for (index = 1; index < Extensions.get_length(levelstar); index++)
+		for (index = 1; index < levelstar.Length; index++)
 		{
 			levelstar[index] = -1;
 			text += "/";
@@ -1909,7 +1909,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		int index = default(int);
 		string text = string.Empty;
-		for (index = 0; index < Extensions.get_length(levelstar); index++)
+		for (index = 0; index < levelstar.Length; index++)
 		{
 			if (index != 0)
 			{
@@ -1929,7 +1929,7 @@ public partial class StartScript : MonoBehaviour
 		int index = default(int);
 		string text = string.Empty;
 		guitotalstar = 100;
-		for (index = 0; index < Extensions.get_length(levelstar); index++)
+		for (index = 0; index < levelstar.Length; index++)
 		{
 			if (index != 0)
 			{
@@ -1938,7 +1938,7 @@ public partial class StartScript : MonoBehaviour
 			text += "0";
 		}
 		PlayerPrefs.SetString("SaveData", text);
-		for (index = 0; index < Extensions.get_length(characterown); index++)
+		for (index = 0; index < characterown.Length; index++)
 		{
 			characterown[index] = 1;
 		}
@@ -1973,7 +1973,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		else
 		{
-			for (index = 0; index < Extensions.get_length(level); index++)
+			for (index = 0; index < level.Length; index++)
 			{
 				if (levelnow - level[index] >= 0)
 				{
@@ -1994,7 +1994,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		int index = default(int);
 		int num = 0;
-		for (index = 0; index < Extensions.get_length(levelstar); index++)
+		for (index = 0; index < levelstar.Length; index++)
 		{
 			if (levelstar[index] > 0)
 			{
@@ -2012,7 +2012,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		guitotalstar = totalstar();
 		int index = default(int);
-		for (index = 0; index < Extensions.get_length(levelrequirestar); index++)
+		for (index = 0; index < levelrequirestar.Length; index++)
 		{
 			if (levelrequirestar[index] != 0 && guitotalstar >= levelrequirestar[index] && levelstar[index] == -1)
 			{
@@ -2030,7 +2030,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		int index = default(int);
 		int num = default(int);
-		for (index = 0; index < Extensions.get_length(level); index++)
+		for (index = 0; index < level.Length; index++)
 		{
 			num += level[index];
 			levelrequirestar[num] = num;
@@ -2045,7 +2045,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		int index = default(int);
 		string text = string.Empty;
-		for (index = 0; index < Extensions.get_length(charactertex); index++)
+		for (index = 0; index < charactertex.Length; index++)
 		{
 			if (index != 0)
 			{
@@ -2067,11 +2067,11 @@ public partial class StartScript : MonoBehaviour
 		if (PlayerPrefs.HasKey("charactersave"))
 		{
 			string[] array = PlayerPrefs.GetString("charactersave").Split(","[(0)]);
-			for (index = 0; index < Extensions.get_length(array); index++)
+			for (index = 0; index < array.Length; index++)
 			{
 				characterown[index] = UnityBuiltins.parseInt(array[index]);
 			}
-			for (; index < Extensions.get_length(charactertex); index++)
+			for (; index < charactertex.Length; index++)
 			{
 				characterown[index] = 0;
 			}
@@ -2079,7 +2079,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		else
 		{
-			for (index = 0; index < Extensions.get_length(charactertex); index++)
+			for (index = 0; index < charactertex.Length; index++)
 			{
 				characterown[index] = 0;
 			}
@@ -2302,7 +2302,7 @@ public partial class StartScript : MonoBehaviour
 	public virtual bool checkallunlocked()
 	{
 		int index = default(int);
-		for (index = 0; index < Extensions.get_length(characterown); index++)
+		for (index = 0; index < characterown.Length; index++)
 		{
 			if (characterown[index] == 0)
 			{

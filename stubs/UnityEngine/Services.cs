@@ -1,5 +1,5 @@
 // Stand-ins for the outside services the game calls: Unity Ads (UnityEngine.Advertisements), the
-// sign-in leaderboard service (UnityEngine.Social) and the UnityScript runtime helpers
+// sign-in leaderboard service (UnityEngine.Social) and the UnityScript runtime helper parseInt
 // (UnityScript.Lang). The ad "plays" at once and always reports a finished view; the leaderboard
 // keeps each board's best score in memory and prints the boards when shown.
 using System;
@@ -54,11 +54,6 @@ namespace UnityEngine
 
 namespace UnityScript.Lang
 {
-	public static class Extensions
-	{
-		public static int get_length(Array a) => a.Length;
-	}
-
 	public static class UnityBuiltins
 	{
 		public static int parseInt(string s) => int.Parse(s, CultureInfo.InvariantCulture);
