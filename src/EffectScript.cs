@@ -40,19 +40,19 @@ public class EffectScript : MonoBehaviour
 		btimer = Time.time + Blife;
 		size.x = transform.localScale.x;
 		size.y = transform.localScale.y;
-		if ((SpriteRenderer)GetComponent (typeof(SpriteRenderer)) != null)
-			alpha = ((SpriteRenderer)GetComponent (typeof(SpriteRenderer))).color.a;
-		if ((TextMesh)GetComponent (typeof(TextMesh)) != null)
-			alpha = ((TextMesh)GetComponent (typeof(TextMesh))).color.a;
+		if (GetComponent<SpriteRenderer>() != null)
+			alpha = GetComponent<SpriteRenderer>().color.a;
+		if (GetComponent<TextMesh>() != null)
+			alpha = GetComponent<TextMesh>().color.a;
 		
 		//Stop particles
-		if ((ParticleSystem)GetComponent (typeof(ParticleSystem)) != null)
-		((ParticleSystem)GetComponent (typeof(ParticleSystem))).Stop ();
+		if (GetComponent<ParticleSystem>() != null)
+		GetComponent<ParticleSystem>().Stop ();
 		
 		//Sound
 		if (soundeffect != null)
-		if (((StartScript)Camera.main.GetComponent (typeof(StartScript))).muteeffect == 0 &&
-		    ((StartScript)Camera.main.GetComponent (typeof(StartScript))).GUIstate >= 2)
+		if (Camera.main.GetComponent<StartScript>().muteeffect == 0 &&
+		    Camera.main.GetComponent<StartScript>().GUIstate >= 2)
 			soundeffect.Play ();
 	}
 	
@@ -77,22 +77,22 @@ public class EffectScript : MonoBehaviour
 			//Set
 			transform.localScale = new Vector3 (size.x, size.y, 1); //size
 			//Sprite color
-			if ((SpriteRenderer)GetComponent (typeof(SpriteRenderer)) != null) {
+			if (GetComponent<SpriteRenderer>() != null) {
 				// Stored values are applied before the lerp below, so what shows is one step
 				// behind.
 				float colSp = alpha; 
-				var col = ((SpriteRenderer)GetComponent (typeof(SpriteRenderer))).color; //color
+				var col = GetComponent<SpriteRenderer>().color; //color
 				float change = colSp;
 				col.a = change;
-				((SpriteRenderer)GetComponent (typeof(SpriteRenderer))).color = col;
+				GetComponent<SpriteRenderer>().color = col;
 			}
 			//Text Color
-			if ((TextMesh)GetComponent (typeof(TextMesh)) != null) {
+			if (GetComponent<TextMesh>() != null) {
 				float colTm = alpha;
-				var col = ((TextMesh)GetComponent (typeof(TextMesh))).color; //color
+				var col = GetComponent<TextMesh>().color; //color
 				float change = colTm;
 				col.a = change;
-				((TextMesh)GetComponent (typeof(TextMesh))).color = col;
+				GetComponent<TextMesh>().color = col;
 			}
 			
 			//Change

@@ -202,7 +202,7 @@ public class EnemyScript : MonoBehaviour
 			timescalefactor = (int)Time.timeScale;
 		
 		//NotDying
-		if (deading == 0 && ((StartScript)Camera.main.GetComponent (typeof(StartScript))).pausing == 0) {
+		if (deading == 0 && Camera.main.GetComponent<StartScript>().pausing == 0) {
 			//Move
 			if (spawning == 0) {
 				// Modes 0, 1 and 4 push along transform.up, so the turn made by FaceTarget sets
@@ -347,14 +347,14 @@ public class EnemyScript : MonoBehaviour
 				case 2: //rotator
 						thisbullet = Instantiate (bullet, transform.position + transform.up * shootoffset, rotatorobj.transform.rotation) as GameObject;
 						thisbullet.transform.parent = this.transform.parent;
-						((BulletScript)thisbullet.GetComponent (typeof(BulletScript))).parentobj = this.gameObject;
-						((BulletScript)thisbullet.GetComponent (typeof(BulletScript))).target = target;
+						thisbullet.GetComponent<BulletScript>().parentobj = this.gameObject;
+						thisbullet.GetComponent<BulletScript>().target = target;
 						break;
 			
 				default:
 						thisbullet = Instantiate (bullet, transform.position + transform.up * shootoffset, transform.rotation) as GameObject;
 						thisbullet.transform.parent = this.transform.parent;
-						((BulletScript)thisbullet.GetComponent (typeof(BulletScript))).parentobj = this.gameObject;
+						thisbullet.GetComponent<BulletScript>().parentobj = this.gameObject;
 						break;
 		}
 		switch (Mtype) { //move
@@ -414,8 +414,8 @@ public class EnemyScript : MonoBehaviour
 		//Dropcoins
 		if (dropcoins)
 		if ((Elife != 0 && elifetimer > Time.time) || Elife == 0) {
-			((StartScript)Camera.main.GetComponent (typeof(StartScript))).coinsadded = ((StartScript)Camera.main.GetComponent (typeof(StartScript))).coinsadded + 2; //coins
-			Instantiate (((GameScript)Camera.main.gameObject.GetComponent (typeof(GameScript))).enemycoineffect, gameObject.transform.position, Quaternion.identity); //effect
+			Camera.main.GetComponent<StartScript>().coinsadded = Camera.main.GetComponent<StartScript>().coinsadded + 2; //coins
+			Instantiate (Camera.main.GetComponent<GameScript>().enemycoineffect, gameObject.transform.position, Quaternion.identity); //effect
 		}
 		
 		// Both modes shrink over 60 waits, and mode 1 first fires bullet; any other Dtype destroys
@@ -464,9 +464,9 @@ public class EnemyScript : MonoBehaviour
 			if (member.name == name)  //look for name
 			if (member != gameObject) { //not myself
 			// This reduces to: the member's target is null or is this enemy.
-			if (((EnemyScript)member.gameObject.GetComponent (typeof(EnemyScript))).target == null ||
-				(((EnemyScript)member.gameObject.GetComponent (typeof(EnemyScript))).target != null &&
-					((EnemyScript)member.gameObject.GetComponent (typeof(EnemyScript))).target == gameObject)) { //not rotating
+			if (member.gameObject.GetComponent<EnemyScript>().target == null ||
+				(member.gameObject.GetComponent<EnemyScript>().target != null &&
+					member.gameObject.GetComponent<EnemyScript>().target == gameObject)) { //not rotating
 					possibletarget [found] = member;
 					found++;
 				}

@@ -859,6 +859,6 @@ public class GameScript : MonoBehaviour
         levelgroupname = (int)name.x;
         levelgrouplv = (int)name.y;
         //set color
-        ((Camera)Camera.main.GetComponent(typeof(Camera))).backgroundColor = levelcolor[levelgroupname];
+        Camera.main.backgroundColor = levelcolor[levelgroupname];
     }
 }

@@ -132,7 +132,7 @@ public class PlayerScript : MonoBehaviour {
                 break;
         }
 
-        if ((((StartScript)Camera.main.GetComponent(typeof(StartScript))).pausing == 0) && (((StartScript)Camera.main.GetComponent(typeof(StartScript))).GUIstate == 2))
+        if ((Camera.main.GetComponent<StartScript>().pausing == 0) && (Camera.main.GetComponent<StartScript>().GUIstate == 2))
         {
 
         }
@@ -156,8 +156,8 @@ public class PlayerScript : MonoBehaviour {
         // Bullets spawn 0.2 units ahead along the ship's up axis and record this player as
         // parentobj, which hpScript checks for bullets with a hitoffset.
         GameObject b = Instantiate(playerbullet, this.transform.position + this.transform.up * 0.2f, this.transform.rotation) as GameObject;
-        b.transform.parent = ((GameScript)Camera.main.GetComponent(typeof(GameScript))).spawnparent.transform;
-        ((BulletScript)b.GetComponent(typeof(BulletScript))).parentobj = this.gameObject;
+        b.transform.parent = Camera.main.GetComponent<GameScript>().spawnparent.transform;
+        b.GetComponent<BulletScript>().parentobj = this.gameObject;
         bulletspawnobj = b;
     }
     
@@ -176,7 +176,7 @@ public class PlayerScript : MonoBehaviour {
                 StartCoroutine(SpawnSkill());
             }
         }
-        if ((((StartScript)Camera.main.GetComponent(typeof(StartScript))).pausing == 0) && (((StartScript)Camera.main.GetComponent(typeof(StartScript))).GUIstate == 2))
+        if ((Camera.main.GetComponent<StartScript>().pausing == 0) && (Camera.main.GetComponent<StartScript>().GUIstate == 2))
         {
             Getmpos();
             for (var i = 0; i < mpos.Length; i++)
@@ -191,7 +191,7 @@ public class PlayerScript : MonoBehaviour {
                         startpos = mtoworldpos(mpos[i]);
                         endpos = mtoworldpos(lmpos[i]);
                         movev = -Vector3.Normalize(startpos - endpos) * force * Mathf.Clamp(Vector3.Distance(startpos, endpos), 0, 2);
-                        ((Rigidbody2D)this.GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
+                        this.GetComponent<Rigidbody2D>().AddForce(-movev);
                     }
                 }
                 else
@@ -216,7 +216,7 @@ public class PlayerScript : MonoBehaviour {
                     {
                         endpos = mtoworldpos(lmpos[i]);
                         movev = -Vector3.Normalize(startpos - endpos) * force * Mathf.Clamp(Vector3.Distance(startpos, endpos), 0, 3)/-40;
-                        ((Rigidbody2D)this.GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
+                        this.GetComponent<Rigidbody2D>().AddForce(-movev);
                     }
                 }
             }
@@ -301,7 +301,7 @@ public class PlayerScript : MonoBehaviour {
         // y = sh - 300 and at x = sw - 300, or at x = 150 when StartScript.lefthander is set.
         var a = 150 * sr;
         var x = 0f;
-        if (((StartScript)Camera.main.GetComponent(typeof(StartScript))).lefthander == 0)
+        if (Camera.main.GetComponent<StartScript>().lefthander == 0)
             x = sw - a / 2 - a * 1.5f;
         else
             x = a*1.5f-a/2;
@@ -350,11 +350,11 @@ public class PlayerScript : MonoBehaviour {
                 // SkillDeactivate; it leaves timeScale unchanged.
                 if (invertenergy == invertenergym)
                 {
-                    ((Collider2D)this.GetComponent(typeof(Collider2D))).enabled=false;
+                    this.GetComponent<Collider2D>().enabled=false;
                     var a = 0.2f;
-                    Color c = ((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).color;
+                    Color c = this.GetComponent<SpriteRenderer>().color;
                     c.a = a;
-                    ((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).color = c;
+                    this.GetComponent<SpriteRenderer>().color = c;
                     timeslowing = 1;
                 }
                 break;
@@ -398,10 +398,10 @@ public class PlayerScript : MonoBehaviour {
                 {
                     timeslowing = 0;
                     var a = 1;
-                    Color c = ((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).color;
+                    Color c = this.GetComponent<SpriteRenderer>().color;
                     c.a = a;
-                    ((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).color = c;
-                    ((Collider2D)this.GetComponent(typeof(Collider2D))).enabled = true;
+                    this.GetComponent<SpriteRenderer>().color = c;
+                    this.GetComponent<Collider2D>().enabled = true;
                 }
                 break;
             // Id 29 also destroys the bullet last spawned by Shoot.
@@ -426,26 +426,26 @@ public class PlayerScript : MonoBehaviour {
 
     public virtual void DisplayHealth()
     {
-        int hp = ((hpScript)this.GetComponent(typeof(hpScript))).hp;
-        int mhp = ((hpScript)this.GetComponent(typeof(hpScript))).mhp;
+        int hp = this.GetComponent<hpScript>().hp;
+        int mhp = this.GetComponent<hpScript>().mhp;
         // seta is the hp fraction plus 0.5, and the ring scale eases toward it. For example, hp 3
         // of mhp 4 gives 1.25, and its 0.75 fraction sets the text and ring colours between
         // color[1]/color[3] at empty and color[0]/color[2] at full.
         var seta = hp * 1f / mhp + 0.5f;
-        ((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).text = string.Empty + hp;
+        Hpobj.GetComponent<TextMesh>().text = string.Empty + hp;
         Vector3 s = Hpobjc.transform.localScale;
         s.x = Mathf.Lerp(Hpobjc.transform.localScale.x, seta, Time.deltaTime / timescaleconstant);
         Hpobjc.transform.localScale = s;
         s = Hpobjc.transform.localScale;
         s.y = Mathf.Lerp(Hpobjc.transform.localScale.y, seta, Time.deltaTime / timescaleconstant);
         Hpobjc.transform.localScale = s;
-        ((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).color = Color.Lerp(color[1], color[0], seta - 0.5f);
-        ((SpriteRenderer)Hpobjc.GetComponent(typeof(SpriteRenderer))).color = Color.Lerp(color[3], color[2], seta - 0.5f);
+        Hpobj.GetComponent<TextMesh>().color = Color.Lerp(color[1], color[0], seta - 0.5f);
+        Hpobjc.GetComponent<SpriteRenderer>().color = Color.Lerp(color[3], color[2], seta - 0.5f);
 
         // The clock sprite index is Round(energy / max * 24), which runs from 0 to 24; half energy
         // shows sprite 12.
         invertenergydisplay = Mathf.Lerp(invertenergydisplay, invertenergy, Time.deltaTime*2);
-        ((SpriteRenderer)invertenergyobj.GetComponent(typeof(SpriteRenderer))).sprite = clocktex[(int)Mathf.Round(invertenergy / invertenergym * 24)];
+        invertenergyobj.GetComponent<SpriteRenderer>().sprite = clocktex[(int)Mathf.Round(invertenergy / invertenergym * 24)];
 
         // While a skill runs, the energy drains by invertdecreaserate per second of scaled time
         // and the skill ends at 0. Otherwise it refills at a fifth of invertaddrate, so a rate of
@@ -470,7 +470,7 @@ public class PlayerScript : MonoBehaviour {
 	public virtual Vector3 mtoworldpos(Vector2 pos){
 		// Uses the camera's near clip plane as the depth for converting a screen point to a world
 		// point.
-		return ((Camera)Camera.main.GetComponent(typeof(Camera))).ScreenToWorldPoint(new Vector3 (pos.x, pos.y, ((Camera)Camera.main.GetComponent(typeof(Camera))).nearClipPlane));
+		return Camera.main.ScreenToWorldPoint(new Vector3 (pos.x, pos.y, Camera.main.nearClipPlane));
 	}
 
 	public virtual void Getmpos (){
@@ -535,8 +535,8 @@ public class PlayerScript : MonoBehaviour {
     {
         if (other.gameObject.tag == "coin")
         {
-            ((StartScript)Camera.main.gameObject.GetComponent(typeof(StartScript))).coinsadded = ((StartScript)Camera.main.gameObject.GetComponent(typeof(StartScript))).coinsadded + 5;
-            Instantiate(((GameScript)Camera.main.gameObject.GetComponent(typeof(GameScript))).coineffect, other.gameObject.transform.position, Quaternion.identity);
+            Camera.main.GetComponent<StartScript>().coinsadded = Camera.main.GetComponent<StartScript>().coinsadded + 5;
+            Instantiate(Camera.main.GetComponent<GameScript>().coineffect, other.gameObject.transform.position, Quaternion.identity);
             Destroy(other.gameObject);
         }
         if (other.gameObject.tag == "skill")
@@ -560,7 +560,7 @@ public class PlayerScript : MonoBehaviour {
         e.z = Random.Range(0, 360);
         rot.eulerAngles = e;
         p.transform.rotation = rot;
-        p.transform.parent = ((GameScript)Camera.main.GetComponent(typeof(GameScript))).spawnparent.transform;
+        p.transform.parent = Camera.main.GetComponent<GameScript>().spawnparent.transform;
         var size = 0f;
         Vector3 s;
         // Over 30 frames the pickup grows from 0 toward 0.2 by Lerp, stopping early if it has been
@@ -595,7 +595,7 @@ public class PlayerScript : MonoBehaviour {
     /// </summary>
     public virtual void SetHp0()
     {
-        ((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).text = string.Empty + 0;
+        Hpobj.GetComponent<TextMesh>().text = string.Empty + 0;
     }
 
     public virtual void KilledEnemy()

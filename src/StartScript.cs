@@ -549,9 +549,9 @@ public partial class StartScript : MonoBehaviour
 			tutorialing--;
 			if (tutorialing == 0)
 			{
-				Color tutorialcolor = ((SpriteRenderer)tutorialobj[1].GetComponent(typeof(SpriteRenderer))).color;
+				Color tutorialcolor = tutorialobj[1].GetComponent<SpriteRenderer>().color;
 				tutorialcolor.a = 0f;
-				((SpriteRenderer)tutorialobj[1].GetComponent(typeof(SpriteRenderer))).color = tutorialcolor;
+				tutorialobj[1].GetComponent<SpriteRenderer>().color = tutorialcolor;
 			}
 		}
 		// Tapping while the intro card is shown moves to the tap-to-start screen; tapping while it
@@ -831,7 +831,7 @@ public partial class StartScript : MonoBehaviour
 			else if (pausing == 0)
 			{
 				GUI.color = Color.white;
-				if (((GameScript)GetComponent(typeof(GameScript))).playerobj != null)
+				if (GetComponent<GameScript>().playerobj != null)
 				{
 					float pausex = default(float);
 					// Right-handed players get the pause button at bottom left, left-handed
@@ -900,7 +900,7 @@ public partial class StartScript : MonoBehaviour
 			{
 				// Endless levels use a negative level value in GameScript, so negating it gives
 				// the number shown.
-				leveltitle = "Endless lab " + -((GameScript)GetComponent(typeof(GameScript))).level;
+				leveltitle = "Endless lab " + -GetComponent<GameScript>().level;
 				resulttext = lefttime.ToString();
 				resultsubtext = "sec survived";
 				MonoBehaviour.print(endlessnewrecord);
@@ -1215,11 +1215,11 @@ public partial class StartScript : MonoBehaviour
 				}
 				drawAobj = (GameObject)Instantiate(draweffectA, Vector3.zero + new Vector3(0f, -0.5f, 0f), Quaternion.identity);
 				drawBobj = (GameObject)Instantiate(draweffectB, Vector3.zero + new Vector3(0f, -0.5f, 0f), Quaternion.identity);
-				((SpriteRenderer)drawplayer.GetComponent(typeof(SpriteRenderer))).sprite = charactersprite[ranc];
+				drawplayer.GetComponent<SpriteRenderer>().sprite = charactersprite[ranc];
 				// Ownership is saved right away, before the player leaves the reveal.
 				characterown[ranc] = 1;
 				savecharacter();
-				((ParticleSystem)draweffect2.GetComponent(typeof(ParticleSystem))).Play();
+				draweffect2.GetComponent<ParticleSystem>().Play();
 				draweffect.SendMessage("triggerme");
 				draweffect3.SendMessage("triggerme");
 				draweffect4.SendMessage("triggerme");
@@ -1259,15 +1259,15 @@ public partial class StartScript : MonoBehaviour
 		{
 			if (index == id)
 			{
-				Color shown = ((SpriteRenderer)tutorialobj[index].GetComponent(typeof(SpriteRenderer))).color;
+				Color shown = tutorialobj[index].GetComponent<SpriteRenderer>().color;
 				shown.a = 1f;
-				((SpriteRenderer)tutorialobj[index].GetComponent(typeof(SpriteRenderer))).color = shown;
+				tutorialobj[index].GetComponent<SpriteRenderer>().color = shown;
 			}
 			else
 			{
-				Color hidden = ((SpriteRenderer)tutorialobj[index].GetComponent(typeof(SpriteRenderer))).color;
+				Color hidden = tutorialobj[index].GetComponent<SpriteRenderer>().color;
 				hidden.a = 0f;
-				((SpriteRenderer)tutorialobj[index].GetComponent(typeof(SpriteRenderer))).color = hidden;
+				tutorialobj[index].GetComponent<SpriteRenderer>().color = hidden;
 			}
 		}
 	}
@@ -1388,15 +1388,15 @@ public partial class StartScript : MonoBehaviour
 		pausing = 2;
 		while (Time.realtimeSinceStartup < waittime)
 		{
-			((TextMesh)CounterObj.GetComponent(typeof(TextMesh))).text = Mathf.Round(waittime - Time.realtimeSinceStartup).ToString();
+			CounterObj.GetComponent<TextMesh>().text = Mathf.Round(waittime - Time.realtimeSinceStartup).ToString();
 			yield return null;
 		}
-		((TextMesh)CounterObj.GetComponent(typeof(TextMesh))).text = string.Empty;
+		CounterObj.GetComponent<TextMesh>().text = string.Empty;
 		// Restores the speed that matches the player's state: 1 while the player's time slow is
 		// active, otherwise the normal 5.
-		if (((GameScript)GetComponent(typeof(GameScript))).playerobj != null)
+		if (GetComponent<GameScript>().playerobj != null)
 		{
-			if (((PlayerScript)((GameScript)GetComponent(typeof(GameScript))).playerobj.GetComponent(typeof(PlayerScript))).timeslowing == 1)
+			if (GetComponent<GameScript>().playerobj.GetComponent<PlayerScript>().timeslowing == 1)
 			{
 				Time.timeScale = 1f;
 			}
@@ -1737,8 +1737,8 @@ public partial class StartScript : MonoBehaviour
 		else
 		{
 			// Game time runs at timeScale 5, so dividing by 5 converts it to real seconds.
-			survivedtime = (int)((Time.time - ((GameScript)GetComponent(typeof(GameScript))).leveltimer) / 5f);
-			coinsadded += 5 * -((GameScript)GetComponent(typeof(GameScript))).level;
+			survivedtime = (int)((Time.time - GetComponent<GameScript>().leveltimer) / 5f);
+			coinsadded += 5 * -GetComponent<GameScript>().level;
 			updatecoin(coins + coinsadded);
 			// Only a strictly higher time counts as a new record and is posted to the leaderboard.
 			if (survivedtime > endlesshighscore)
@@ -1754,7 +1754,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		nextvideo--;
 		levelnames = getlevelname(levelnow);
-		lefttime = Mathf.Round((Time.time - ((GameScript)GetComponent(typeof(GameScript))).leveltimer) / 5f);
+		lefttime = Mathf.Round((Time.time - GetComponent<GameScript>().leveltimer) / 5f);
 		newlevelunlocked = 0;
 		if (muteeffect == 0)
 		{

@@ -29,7 +29,7 @@ public class drawscript : MonoBehaviour {
 		trigger=1;
 	}
 	public void StopParticle(){
-		((ParticleSystem)GetComponent(typeof(ParticleSystem))).Stop();
+		GetComponent<ParticleSystem>().Stop();
 	}
 
 	public void init() {
@@ -38,8 +38,8 @@ public class drawscript : MonoBehaviour {
 		trigger=0;
 		size=initsize;
 		transform.localScale=new Vector3(size,size,size);
-		if(GetComponent(typeof(ParticleSystem))){
-			((ParticleSystem)GetComponent(typeof(ParticleSystem))).Play();
+		if(GetComponent<ParticleSystem>()){
+			GetComponent<ParticleSystem>().Play();
 		}
 	}
 }

@@ -38,10 +38,10 @@ public class hpScript : MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D other) {
         // Contact with an enemy costs the player one point, but only once that enemy's spawning
         // flag is 0; the enemy's velocity is then zeroed.
-        if ((this.gameObject.tag == "Player") && (other.gameObject.tag == "Enemy") && ((EnemyScript)other.gameObject.GetComponent(typeof(EnemyScript))).spawning==0)
+        if ((this.gameObject.tag == "Player") && (other.gameObject.tag == "Enemy") && other.gameObject.GetComponent<EnemyScript>().spawning==0)
         {
             this.gameObject.SendMessage("Damage",1);
-            ((Rigidbody2D)other.gameObject.GetComponent(typeof(Rigidbody2D))).velocity = Vector3.zero;
+            other.gameObject.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
         }
     }
 
@@ -50,23 +50,23 @@ public class hpScript : MonoBehaviour {
         {
             if (other.gameObject.tag == "Bullet")
             {
-                if ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript)) != null)
+                if (other.gameObject.GetComponent<BulletScript>() != null)
                 {
                     // A bullet with a nonzero hitoffset never hurts the object recorded as its
                     // parentobj.
-                    if ((((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).hitoffset != 0) && (((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).parentobj == gameObject)) { }
+                    if ((other.gameObject.GetComponent<BulletScript>().hitoffset != 0) && (other.gameObject.GetComponent<BulletScript>().parentobj == gameObject)) { }
                     else
-                    if ((gettagid(this.gameObject.tag) != ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).side) || (gettagid(this.gameObject.tag) == 1))
+                    if ((gettagid(this.gameObject.tag) != other.gameObject.GetComponent<BulletScript>().side) || (gettagid(this.gameObject.tag) == 1))
                     {
-                        this.gameObject.SendMessage("Damage", ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).damage);
+                        this.gameObject.SendMessage("Damage", other.gameObject.GetComponent<BulletScript>().damage);
                         // The bullet is told the tag id of what it hit.
                         other.gameObject.SendMessage("Hit", gettagid(this.gameObject.tag));
                     }
                 }
                 else
-                    if ((gettagid(this.gameObject.tag) != ((BulletScript)other.gameObject.transform.parent.GetComponent(typeof(BulletScript))).side) || (gettagid(this.gameObject.tag) == 1))
+                    if ((gettagid(this.gameObject.tag) != other.gameObject.transform.parent.GetComponent<BulletScript>().side) || (gettagid(this.gameObject.tag) == 1))
                 {
-                    this.gameObject.SendMessage("Damage", ((BulletScript)other.gameObject.transform.parent.GetComponent(typeof(BulletScript))).damage);
+                    this.gameObject.SendMessage("Damage", other.gameObject.transform.parent.GetComponent<BulletScript>().damage);
                     other.gameObject.transform.parent.gameObject.SendMessage("Hit", gettagid(this.gameObject.tag));
                 }
             }
@@ -77,7 +77,7 @@ public class hpScript : MonoBehaviour {
             // The heart is used up and its effect spawned even at full health.
             if (hp < mhp)
                 hp+=1;
-            Instantiate(((GameScript)Camera.main.GetComponent(typeof(GameScript))).hearteffect, other.transform.position, Quaternion.identity);
+            Instantiate(Camera.main.GetComponent<GameScript>().hearteffect, other.transform.position, Quaternion.identity);
             Destroy(other.gameObject);
         }
     }
@@ -86,9 +86,9 @@ public class hpScript : MonoBehaviour {
     {
         if (!fakeplayer)
         {
-            if ((PlayerScript)this.GetComponent(typeof(PlayerScript)) != null)
+            if (this.GetComponent<PlayerScript>() != null)
             {
-                int playerid = ((PlayerScript)this.GetComponent(typeof(PlayerScript))).playerid;
+                int playerid = this.GetComponent<PlayerScript>().playerid;
                 // Player id 10 dodges about half of all hits: Random.Range(1, 100) on ints yields
                 // 1 to 99, so 49 of the 99 values take the hit and the rest send Safe instead.
                 if (playerid == 10)
@@ -103,7 +103,7 @@ public class hpScript : MonoBehaviour {
                 {
                     hit(dmg);
                 }
-                else if (((PlayerScript)this.GetComponent(typeof(PlayerScript))).timeslowing == 0)
+                else if (this.GetComponent<PlayerScript>().timeslowing == 0)
                 {
                     // Reached only for player id 14, which takes damage only while its timeslowing
                     // is 0, that is, outside its active skill.
@@ -129,8 +129,8 @@ public class hpScript : MonoBehaviour {
         {
             // When an enemy dies while targeting a player, that player receives KilledEnemy, which
             // adds skill energy.
-            if ((this.gameObject.tag == "Enemy") && (((EnemyScript)this.gameObject.GetComponent(typeof(EnemyScript))).target != null) && (((EnemyScript)this.gameObject.GetComponent(typeof(EnemyScript))).target.tag == "Player"))
-                ((EnemyScript)this.gameObject.GetComponent(typeof(EnemyScript))).target.SendMessage("KilledEnemy");
+            if ((this.gameObject.tag == "Enemy") && (this.gameObject.GetComponent<EnemyScript>().target != null) && (this.gameObject.GetComponent<EnemyScript>().target.tag == "Player"))
+                this.gameObject.GetComponent<EnemyScript>().target.SendMessage("KilledEnemy");
             // Kill is sent as a message, so every component on this object that has a Kill method
             // reacts.
             this.gameObject.SendMessage("Kill");
