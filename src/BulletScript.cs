@@ -101,7 +101,7 @@ public class BulletScript : MonoBehaviour
 
 		if (GameObject.Find("Player") != null && target == null)
 		{
-			target = GameObject.Find("Player").gameObject;
+			target = GameObject.Find("Player");
 		}
 
 		if (GetComponent<Collider2D>() != null)
@@ -259,7 +259,7 @@ public class BulletScript : MonoBehaviour
 					if (Time.time > delayshoottimer)
 					{
 						var b = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
-						b.transform.parent = transform.root.transform;
+						b.transform.parent = transform.root;
 						// Pushes the deadline out of reach, so the child bullet spawns only once.
 						delayshoottimer = Time.time + 99999999;
 					}
@@ -347,7 +347,7 @@ public class BulletScript : MonoBehaviour
 				case 2:
 					var b = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
 					// Parents the spawned bullet to the hierarchy root so it outlives this object.
-					b.transform.parent = transform.root.transform;
+					b.transform.parent = transform.root;
 					break;
 			}
 

@@ -31,7 +31,7 @@ public class EffectScript : MonoBehaviour
 	{
 		// Re-parents to the grandparent, so the effect stops following its direct parent.
 		if (makeparent)
-			transform.parent = transform.parent.transform.parent;
+			transform.parent = transform.parent.parent;
 		// A speed of 0 would freeze resizing, so it falls back to 1.
 		if (speed == 0)
 			speed = 1;

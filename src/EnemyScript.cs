@@ -305,7 +305,7 @@ public class EnemyScript : MonoBehaviour
 								// The laser child is kept from hitting the shooter and its
 								// partner, so only other objects between them can be struck.
 								Physics2D.IgnoreCollision (b.transform.Find ("laser").GetComponent<Collider2D> (), gameObject.GetComponent<Collider2D> ()); //set laser to not collide with parent
-								Physics2D.IgnoreCollision (b.transform.Find ("laser").GetComponent<Collider2D> (), target.gameObject.GetComponent<Collider2D> ()); //set laser to not collide with current target
+								Physics2D.IgnoreCollision (b.transform.Find ("laser").GetComponent<Collider2D> (), target.GetComponent<Collider2D> ()); //set laser to not collide with current target
 							}
 						}
 						break;
@@ -464,9 +464,9 @@ public class EnemyScript : MonoBehaviour
 			if (member.name == name)  //look for name
 			if (member != gameObject) { //not myself
 			// This reduces to: the member's target is null or is this enemy.
-			if (member.gameObject.GetComponent<EnemyScript>().target == null ||
-				(member.gameObject.GetComponent<EnemyScript>().target != null &&
-					member.gameObject.GetComponent<EnemyScript>().target == gameObject)) { //not rotating
+			if (member.GetComponent<EnemyScript>().target == null ||
+				(member.GetComponent<EnemyScript>().target != null &&
+					member.GetComponent<EnemyScript>().target == gameObject)) { //not rotating
 					possibletarget [found] = member;
 					found++;
 				}

@@ -508,15 +508,15 @@ public class GameScript : MonoBehaviour
         spawnparent = Instantiate(emptyEnemy, Vector3.zero, Quaternion.identity) as GameObject;
         // Fresh parent for this round's enemies and pickups; unlike in the demo, the player is not
         // put under it, so EndGame destroys the player separately.
-        spawnparent.gameObject.name = "EmptyEnemy";
+        spawnparent.name = "EmptyEnemy";
 
         // The character index comes from StartScript on the same object and must be a valid index
         // into player.
         playerid = GetComponent<StartScript>().characterid;
         playerobj = Instantiate(player[playerid], Vector3.zero, Quaternion.identity) as GameObject;
-        playerobj.gameObject.name = "Player";
+        playerobj.name = "Player";
         // Passes the new player's maximum hp to any UpdateHealthm receiver on this object.
-        SendMessage("UpdateHealthm", playerobj.gameObject.GetComponent<hpScript>().mhp);
+        SendMessage("UpdateHealthm", playerobj.GetComponent<hpScript>().mhp);
 
         //start
         spawntimer = Time.time + 2 * timescaleconstant;
@@ -536,14 +536,14 @@ public class GameScript : MonoBehaviour
 
         //create new parent
         spawnparent = Instantiate(emptyEnemy, Vector3.zero, Quaternion.identity) as GameObject;
-        spawnparent.gameObject.name = "EmptyEnemy";
+        spawnparent.name = "EmptyEnemy";
 
         playerobj = Instantiate(fakeplayer, Vector3.zero, Quaternion.identity) as GameObject;
-        playerobj.gameObject.name = "Player";
+        playerobj.name = "Player";
         // Parented so that destroying spawnparent in EndFakeGame also removes the demo player.
         playerobj.transform.parent = spawnparent.transform;
 
-        SendMessage("UpdateHealthm", playerobj.gameObject.GetComponent<hpScript>().mhp);
+        SendMessage("UpdateHealthm", playerobj.GetComponent<hpScript>().mhp);
 
         // Update does nothing in the demo until this time passes.
         fakespawntimer = Time.time + fakespawninterval;
@@ -630,7 +630,7 @@ public class GameScript : MonoBehaviour
                 break;
         }
         //hide 
-        GameObject.Find("GUI-Invert").gameObject.transform.localScale = Vector3.zero;
+        GameObject.Find("GUI-Invert").transform.localScale = Vector3.zero;
 
 
         //delete old parent

@@ -427,16 +427,16 @@ public partial class StartScript : MonoBehaviour
 		{
 			tutorialobj[index] = GameObject.Find("GUI-Tutorial-" + index).gameObject;
 		}
-		drawbackground = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Background").gameObject;
-		draweffect = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Effect").gameObject;
-		draweffect2 = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Effect2").gameObject;
-		draweffect3 = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Effect3").gameObject;
-		draweffect4 = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Effect4").gameObject;
-		drawplayer = GameObject.Find("DrawCardEffect").gameObject.transform.Find("Player").gameObject;
-		drawtabtodraw = GameObject.Find("DrawCardEffect").gameObject.transform.Find("tabtodraw").gameObject;
-		drawnew = GameObject.Find("DrawCardEffect").gameObject.transform.Find("new").gameObject;
-		drawrare = GameObject.Find("DrawCardEffect").gameObject.transform.Find("rare").gameObject;
-		drawlegendary = GameObject.Find("DrawCardEffect").gameObject.transform.Find("legendary").gameObject;
+		drawbackground = GameObject.Find("DrawCardEffect").transform.Find("Background").gameObject;
+		draweffect = GameObject.Find("DrawCardEffect").transform.Find("Effect").gameObject;
+		draweffect2 = GameObject.Find("DrawCardEffect").transform.Find("Effect2").gameObject;
+		draweffect3 = GameObject.Find("DrawCardEffect").transform.Find("Effect3").gameObject;
+		draweffect4 = GameObject.Find("DrawCardEffect").transform.Find("Effect4").gameObject;
+		drawplayer = GameObject.Find("DrawCardEffect").transform.Find("Player").gameObject;
+		drawtabtodraw = GameObject.Find("DrawCardEffect").transform.Find("tabtodraw").gameObject;
+		drawnew = GameObject.Find("DrawCardEffect").transform.Find("new").gameObject;
+		drawrare = GameObject.Find("DrawCardEffect").transform.Find("rare").gameObject;
+		drawlegendary = GameObject.Find("DrawCardEffect").transform.Find("legendary").gameObject;
 		drawcardeffect = GameObject.Find("DrawCardEffect").gameObject;
 		// The draw scene stays hidden until a draw starts in GUIstate 4.
 		drawcardeffect.active = false;
@@ -632,12 +632,12 @@ public partial class StartScript : MonoBehaviour
 				GUI.color = tint;
 				GUI.color = Color.green;
 			}
-			GUI.Button(new Rect((float)sw - (150f * sr) * 2f, (float)sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f), string.Empty, GUIstyle[27]);
+			GUI.Button(new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f), string.Empty, GUIstyle[27]);
 			// GUI rects measure y from the top while mpos measures it from the bottom, hence sh -
 			// y in the hit test. Holding the pointer on the button starts the run.
 			if (Input.GetMouseButton(0))
 			{
-				if (new Rect((float)sw - (150f * sr) * 2f, (float)sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f).Contains(new Vector2(mpos[0].x, (float)sh - mpos[0].y)))
+				if (new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f).Contains(new Vector2(mpos[0].x, sh - mpos[0].y)))
 				{
 					// SendMessage also reaches this script's own StartGame, which resets
 					// coinsadded for the new run.
@@ -842,9 +842,9 @@ public partial class StartScript : MonoBehaviour
 					}
 					else
 					{
-						pausex = (float)sw - 150f * sr - 10f * sr;
+						pausex = sw - 150f * sr - 10f * sr;
 					}
-					if (GUI.Button(new Rect(pausex, (float)sh - 150f * sr - 10f * sr, 150f * sr, 150f * sr), string.Empty, GUIstyle[14]))
+					if (GUI.Button(new Rect(pausex, sh - 150f * sr - 10f * sr, 150f * sr, 150f * sr), string.Empty, GUIstyle[14]))
 					{
 						if (muteeffect == 0)
 						{
@@ -1232,8 +1232,8 @@ public partial class StartScript : MonoBehaviour
 		// Shows the drawn character's name; back resets the effects and hides the draw scene.
 		case 6:
 			GUI.color = Color.white;
-			GUI.Label(new Rect(sw / 2f - 400f * sr, (float)sh - 300f * sr, 800f * sr, 65f * sr), charactername[ranc], GUIstyle[16]);
-			if (GUI.Button(new Rect(sw / 2f - 100f * sr, (float)sh - 200f * sr, 200f * sr, 65f * sr), "back", GUIstyle[13]))
+			GUI.Label(new Rect(sw / 2f - 400f * sr, sh - 300f * sr, 800f * sr, 65f * sr), charactername[ranc], GUIstyle[16]);
+			if (GUI.Button(new Rect(sw / 2f - 100f * sr, sh - 200f * sr, 200f * sr, 65f * sr), "back", GUIstyle[13]))
 			{
 				if (muteeffect == 0)
 				{
@@ -1305,10 +1305,10 @@ public partial class StartScript : MonoBehaviour
 				tint.a = alpha * 0.3f;
 				GUI.color = tint;
 			}
-			GUI.Label(new Rect(80f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 20f * sr, (float)sw - 160f * sr, iconsize + 40f * sr), string.Empty, GUIstyle[13]);
+			GUI.Label(new Rect(80f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 20f * sr, sw - 160f * sr, iconsize + 40f * sr), string.Empty, GUIstyle[13]);
 			// Clicks count only when not dragging, and only for owned characters that are not
 			// already selected.
-			if (characterid != index && characterown[index] == 1 && GUI.Button(new Rect((float)sw - 160f * sr - 100f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 100f * sr, iconsize, iconsize - 90f * sr), "Select", GUIstyle[13]) && scrolling == 0)
+			if (characterid != index && characterown[index] == 1 && GUI.Button(new Rect(sw - 160f * sr - 100f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 100f * sr, iconsize, iconsize - 90f * sr), "Select", GUIstyle[13]) && scrolling == 0)
 			{
 				if (muteeffect == 0)
 				{
@@ -1337,7 +1337,7 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = alpha;
 			GUI.color = tint;
-			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 40f * sr, (float)sw - 210f * sr - iconsize, iconsize), characterdescription[index], GUIstyle[12]);
+			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr + 40f * sr, sw - 210f * sr - iconsize, iconsize), characterdescription[index], GUIstyle[12]);
 			// Rare names are purple and legendary names yellow; commons keep the colour from the
 			// description label.
 			if (characterrare[index] == 1)
@@ -1351,13 +1351,13 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = alpha;
 			GUI.color = tint;
-			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 30f * sr, (float)sw, iconsize), charactername[index], GUIstyle[11]);
+			GUI.Label(new Rect(80f * sr + iconsize + 10f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 30f * sr, sw, iconsize), charactername[index], GUIstyle[11]);
 		}
 		// After the loop index equals the character count, so this clamp lets the last row scroll
 		// to about 300 * sr above the bottom, and the top stops at 100 * sr.
 		characterscrolly = Mathf.Clamp(characterscrolly, -((iconsize + 100f * sr) * index - sh + 300f * sr), 100f * sr);
 		// Placeholder row drawn after the last character.
-		GUI.Label(new Rect(80f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 20f * sr, (float)sw - 160f * sr, iconsize + 40f * sr), "Coming Soon", GUIstyle[2]);
+		GUI.Label(new Rect(80f * sr, (iconsize + 100f * sr) * index + characterscrolly + 100f * sr - 20f * sr, sw - 160f * sr, iconsize + 40f * sr), "Coming Soon", GUIstyle[2]);
 	}
 
 	/// <summary>
@@ -1456,7 +1456,7 @@ public partial class StartScript : MonoBehaviour
 		// Font size of the shared style is saved and restored around the label.
 		float num = GUIstyle[4].fontSize;
 		GUI.color = new Color(0.7f, 0.7f, 1f, alpha * 0.8f);
-		float buttonsize = (float)sw / 2f * (2f - alpha);
+		float buttonsize = sw / 2f * (2f - alpha);
 		if (lefthander == 1)
 		{
 			GUI.Button(new Rect(sw / 4f - buttonsize / 2f, sh / 2f - buttonsize / 2f, buttonsize, buttonsize), "Left handed", GUIstyle[19]);
@@ -1514,7 +1514,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void ShowConfig(int lastGUIstate)
 	{
-		if (GUI.Button(new Rect((float)sw - 100f * sr, 0f, 100f * sr, 100f * sr), string.Empty, GUIstyle[20]))
+		if (GUI.Button(new Rect(sw - 100f * sr, 0f, 100f * sr, 100f * sr), string.Empty, GUIstyle[20]))
 		{
 			GUIstate = -2;
 			configbackGUIstate = lastGUIstate;
@@ -1572,14 +1572,14 @@ public partial class StartScript : MonoBehaviour
 		// Endless mode needs 80 stars in total.
 		endlessrequirestar = 80;
 		endlessrow = 0;
-		GUI.Label(new Rect(0f, scrolly + cellsize * (endlessrow - 1) + (float)sh * lerp[0], sw, cellsize), "Endless", GUIstyle[2]);
+		GUI.Label(new Rect(0f, scrolly + cellsize * (endlessrow - 1) + sh * lerp[0], sw, cellsize), "Endless", GUIstyle[2]);
 		GUI.color = Color.white;
 		tint = GUI.color;
 		tint.a = lerp[1] * (1f - lerp[0]);
 		GUI.color = tint;
 		if (guitotalstar >= endlessrequirestar)
 		{
-			if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize * 3f, cellsize), endlesshighscore + " sec", GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
+			if (GUI.Button(new Rect(sw / 2f - cellsize / 2f - cellsize, scrolly + cellsize * endlessrow + sh * lerp[0], cellsize * 3f, cellsize), endlesshighscore + " sec", GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
 			{
 				if (muteeffect == 0)
 				{
@@ -1596,8 +1596,8 @@ public partial class StartScript : MonoBehaviour
 		}
 		else
 		{
-			GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), endlessrequirestar.ToString(), GUIstyle[8]);
-			GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + (float)sh * lerp[0], cellsize, cellsize), tex[6]);
+			GUI.Label(new Rect(sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + sh * lerp[0] - 10f * sr, cellsize, cellsize), endlessrequirestar.ToString(), GUIstyle[8]);
+			GUI.DrawTexture(new Rect(sw / 2f - cellsize / 2f - cellsize + 1f * cellsize, scrolly + cellsize * endlessrow + sh * lerp[0], cellsize, cellsize), tex[6]);
 		}
 		for (index = 0; index < level.Length; index++)
 		{
@@ -1606,7 +1606,7 @@ public partial class StartScript : MonoBehaviour
 			tint = GUI.color;
 			tint.a = lerp[1] * (1f - lerp[0]);
 			GUI.color = tint;
-			GUI.Label(new Rect(0f, scrolly + cellsize * row + (float)sh * lerp[0], sw, cellsize), leveltext[index], GUIstyle[2]);
+			GUI.Label(new Rect(0f, scrolly + cellsize * row + sh * lerp[0], sw, cellsize), leveltext[index], GUIstyle[2]);
 			// Records the chapter of the last title row that is not below the middle of the
 			// screen.
 			if (!(scrolly + cellsize * row > sh / 2f))
@@ -1628,7 +1628,7 @@ public partial class StartScript : MonoBehaviour
 				// buttons.
 				if (GUIstate != 1)
 				{
-					GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]);
+					GUI.Label(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]);
 				}
 				else
 				{
@@ -1648,7 +1648,7 @@ public partial class StartScript : MonoBehaviour
 						tint = GUI.color;
 						tint.a = GUI.color.a * 0.3f;
 						GUI.color = tint;
-						GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), string.Empty, GUIstyle[1]);
+						GUI.Label(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0], cellsize, cellsize), string.Empty, GUIstyle[1]);
 						tint = GUI.color;
 						tint.r = 1f;
 						GUI.color = tint;
@@ -1665,13 +1665,13 @@ public partial class StartScript : MonoBehaviour
 						// required star count over a star icon.
 						if (levelrequirestar[levelid - 1] != 0)
 						{
-							GUI.Label(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0] - 10f * sr, cellsize, cellsize), levelrequirestar[levelid - 1].ToString(), GUIstyle[8]);
-							GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), tex[6]);
+							GUI.Label(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0] - 10f * sr, cellsize, cellsize), levelrequirestar[levelid - 1].ToString(), GUIstyle[8]);
+							GUI.DrawTexture(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0], cellsize, cellsize), tex[6]);
 						}
 					}
 					else
 					{
-						if (GUI.Button(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
+						if (GUI.Button(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0], cellsize, cellsize), (column + 1).ToString(), GUIstyle[1]) && GUIstate == 1 && scrolling == 0)
 						{
 							if (muteeffect == 0)
 							{
@@ -1707,13 +1707,13 @@ public partial class StartScript : MonoBehaviour
 						tint = GUI.color;
 						tint.a = lerp[1] * 0.7f;
 						GUI.color = tint;
-						GUI.DrawTexture(new Rect((float)sw / 2f - cellsize / 2f - cellsize + (float)(column % 3) * cellsize, scrolly + cellsize * row + (float)sh * lerp[0] + 70f * sr, cellsize, cellsize), startex[levelstar[levelid - 1]]);
+						GUI.DrawTexture(new Rect(sw / 2f - cellsize / 2f - cellsize + column % 3 * cellsize, scrolly + cellsize * row + sh * lerp[0] + 70f * sr, cellsize, cellsize), startex[levelstar[levelid - 1]]);
 					}
 				}
 			}
 		}
 		// Bottom limit keeps the last row plus its star strip on screen; top limit is 300 * sr.
-		scrolly = Mathf.Clamp(scrolly, -(cellsize * (row + 1) + 70f * sr - (float)sh), 300f * sr);
+		scrolly = Mathf.Clamp(scrolly, -(cellsize * (row + 1) + 70f * sr - sh), 300f * sr);
 	}
 
 	/// <summary>
@@ -1783,7 +1783,7 @@ public partial class StartScript : MonoBehaviour
 		showpercentage = 100f;
 		coinsaddedlerp = 0f;
 		levelnames = getlevelname(levelnow);
-		coinsadded = (int)(coinsadded + Mathf.Round((float)lefthp * 3f + (levelnames.x + 1f + levelnames.y + 1f) * 1f));
+		coinsadded = (int)(coinsadded + Mathf.Round(lefthp * 3f + (levelnames.x + 1f + levelnames.y + 1f) * 1f));
 		// A level that is unlocked but has no stars yet (0) counts as a first clear.
 		if (levelstar[levelnow] == 0)
 		{
@@ -1797,7 +1797,7 @@ public partial class StartScript : MonoBehaviour
 		int selectedcharacter = characterid;
 		if (selectedcharacter == 13)
 		{
-			coinsadded = (int)Mathf.Round((float)coinsadded * 1.1f);
+			coinsadded = (int)Mathf.Round(coinsadded * 1.1f);
 		}
 		updatecoin(coins + coinsadded);
 		savethis(levelnow, GetStar(lefthp));
@@ -1849,7 +1849,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual int GetStar(int hp)
 	{
-		return (hp != tempplayerhpm) ? ((hp >= Mathf.Round((float)tempplayerhpm * 0.6f)) ? 2 : ((hp >= 1) ? 1 : 0)) : 3;
+		return (hp != tempplayerhpm) ? ((hp >= Mathf.Round(tempplayerhpm * 0.6f)) ? 2 : ((hp >= 1) ? 1 : 0)) : 3;
 	}
 
 	/// <summary>
@@ -2098,13 +2098,13 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		GUI.DrawTexture(new Rect((float)sw / 2f + 10f * sr, 25f * sr, 60f * sr, 60f * sr), tex[7]);
+		GUI.DrawTexture(new Rect(sw / 2f + 10f * sr, 25f * sr, 60f * sr, 60f * sr), tex[7]);
 		GUI.color = Color.yellow;
 		tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
 		coinslerp = Mathf.Lerp(coinslerp, coins, Time.deltaTime * 2f);
-		GUI.Label(new Rect((float)sw / 2f - 240f * sr, 0f, 240f * sr, 120f * sr), Mathf.Round(coinslerp).ToString(), GUIstyle[7]);
+		GUI.Label(new Rect(sw / 2f - 240f * sr, 0f, 240f * sr, 120f * sr), Mathf.Round(coinslerp).ToString(), GUIstyle[7]);
 	}
 
 	/// <summary>
@@ -2321,12 +2321,12 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		GUI.DrawTexture(new Rect((float)sw - 100f * sr, 0f * sr, 100f * sr, 100f * sr), tex[4]);
+		GUI.DrawTexture(new Rect(sw - 100f * sr, 0f * sr, 100f * sr, 100f * sr), tex[4]);
 		GUI.color = color[0];
 		tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		GUI.Label(new Rect((float)sw - 300f * sr, 0f * sr, 200f * sr, 100f * sr), guitotalstar.ToString(), GUIstyle[7]);
+		GUI.Label(new Rect(sw - 300f * sr, 0f * sr, 200f * sr, 100f * sr), guitotalstar.ToString(), GUIstyle[7]);
 	}
 
 	/// <summary>
@@ -2338,7 +2338,7 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		if (GUI.Button(new Rect((float)sw / 2f - 50f * sr, (float)sh / 2f - 450f * sr, 100f * sr, 100f * sr), string.Empty, GUIstyle[22]))
+		if (GUI.Button(new Rect(sw / 2f - 50f * sr, sh / 2f - 450f * sr, 100f * sr, 100f * sr), string.Empty, GUIstyle[22]))
 		{
 			gameObject.SendMessage("ShowLeaderboardUIopen", 0);
 		}
@@ -2350,7 +2350,7 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		if (GUI.Button(new Rect((float)sw - 330f * sr, 20f * sr, 80f * sr, 80f * sr), string.Empty, GUIstyle[22]))
+		if (GUI.Button(new Rect(sw - 330f * sr, 20f * sr, 80f * sr, 80f * sr), string.Empty, GUIstyle[22]))
 		{
 			gameObject.SendMessage("ShowLeaderboardUIopen", 0);
 		}
@@ -2366,7 +2366,7 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		if (GUI.Button(new Rect((float)sw - 80f * sr, 130f * sr, 80f * sr, 80f * sr), string.Empty, GUIstyle[22]))
+		if (GUI.Button(new Rect(sw - 80f * sr, 130f * sr, 80f * sr, 80f * sr), string.Empty, GUIstyle[22]))
 		{
 			gameObject.SendMessage("ShowStarLeaderboardUIopen", 0);
 		}
@@ -2381,7 +2381,7 @@ public partial class StartScript : MonoBehaviour
 		Color tint = GUI.color;
 		tint.a = alpha;
 		GUI.color = tint;
-		if (noads == 0 && GUI.Button(new Rect(0f * sr, (float)sh - 150f * sr, 100f * sr, 100f * sr), string.Empty, GUIstyle[25]))
+		if (noads == 0 && GUI.Button(new Rect(0f * sr, sh - 150f * sr, 100f * sr, 100f * sr), string.Empty, GUIstyle[25]))
 		{
 			gameObject.SendMessage("BuyNoAds");
 		}
