@@ -143,11 +143,11 @@ public class BulletScript : MonoBehaviour
 					// Tilts the launch by a random angle from Srotation, then pushes along the new
 					// up axis.
 					var z = transform.localRotation.eulerAngles.z + UnityEngine.Random.Range(Srotation.x, Srotation.y);
-					var eulerAngles = transform.localRotation;
-					var euler = eulerAngles.eulerAngles;
+					var rotation = transform.localRotation;
+					var euler = rotation.eulerAngles;
 					euler.z = z;
-					eulerAngles.eulerAngles = euler;
-					transform.localRotation = eulerAngles;
+					rotation.eulerAngles = euler;
+					transform.localRotation = rotation;
 					GetComponent<Rigidbody2D>().AddForce(transform.up * Sforce);
 					GetComponent<Rigidbody2D>().AddTorque(Storque * UnityEngine.Random.Range(-1, 1));
 				}
@@ -220,15 +220,14 @@ public class BulletScript : MonoBehaviour
 					}
 					break;
 				case 4: // rotate
-					var euler = transform.localRotation.eulerAngles;
 					// Adds 0.3 degrees per fixed step, which is 15 degrees a second at Unity's
 					// default 0.02 s step.
-					var z = euler.z + 0.3f;
-					var eulerAngles = transform.localRotation;
-					var euler2 = eulerAngles.eulerAngles;
-					euler2.z = z;
-					eulerAngles.eulerAngles = euler2;
-					transform.localRotation = eulerAngles;
+					var z = transform.localRotation.eulerAngles.z + 0.3f;
+					var rotation = transform.localRotation;
+					var euler = rotation.eulerAngles;
+					euler.z = z;
+					rotation.eulerAngles = euler;
+					transform.localRotation = rotation;
 					break;
 				case 5:
 					// Beam anchored to the parent enemy: it stays only while the parent and the
@@ -327,8 +326,6 @@ public class BulletScript : MonoBehaviour
 	//Atype (2)blinkblink
 	public virtual IEnumerator Kill()
 	{
-		var x = true;
-
 		if (GetComponent<Collider2D>() != null)
 		{
 			Collobj = gameObject;
@@ -340,7 +337,7 @@ public class BulletScript : MonoBehaviour
 
 		// Only the first run passes this check, because it disables the collider below. Repeated
 		// calls from Update and Hit therefore give one effect and one destroy.
-		if (Collobj.GetComponent<Collider2D>().enabled == x)
+		if (Collobj.GetComponent<Collider2D>().enabled)
 		{
 			switch (Dtype) //Spawn bullet
 			{
@@ -443,11 +440,11 @@ public class BulletScript : MonoBehaviour
 		switch (tag)
 		{
 			case "Player":
-				return (0);
+				return 0;
 			case "Enemy":
-				return (1);
+				return 1;
 			case "Bullet":
-				return (2);
+				return 2;
 		}
 
 		// Unknown tags map to 0, the same as Player.

@@ -58,7 +58,6 @@ public class EffectScript : MonoBehaviour
 	
 	public virtual void FixedUpdate ()
 	{
-		var fixedupdatechange = true;
 		//BOOLCHECK
 		if (Time.timeScale != 0)
 			timescalefactor = (int)Time.timeScale;
@@ -69,7 +68,7 @@ public class EffectScript : MonoBehaviour
 		
 		// Once the lifetime passes, the effect is removed instead of updated.
 		if (Time.time > btimer) { //die
-			if (destroyparent == fixedupdatechange) { //destroyparent
+			if (destroyparent) { //destroyparent
 				Destroy (transform.parent.gameObject); //destroyparentgameobject
 			}
 			Destroy (gameObject); //destroygameobject
@@ -80,18 +79,14 @@ public class EffectScript : MonoBehaviour
 			if (GetComponent<SpriteRenderer>() != null) {
 				// Stored values are applied before the lerp below, so what shows is one step
 				// behind.
-				float colSp = alpha; 
 				var col = GetComponent<SpriteRenderer>().color; //color
-				float change = colSp;
-				col.a = change;
+				col.a = alpha;
 				GetComponent<SpriteRenderer>().color = col;
 			}
 			//Text Color
 			if (GetComponent<TextMesh>() != null) {
-				float colTm = alpha;
 				var col = GetComponent<TextMesh>().color; //color
-				float change = colTm;
-				col.a = change;
+				col.a = alpha;
 				GetComponent<TextMesh>().color = col;
 			}
 			

@@ -109,37 +109,33 @@ public class EnemyScript : MonoBehaviour
 				switch (randomside) {
 				case 0: //top
 					transform.position = new Vector3 (Random.Range (-3f, 3f), 5, 0);
-					int topangle = 180;
 					var toptransformangle = transform.rotation;
 					var topangleeuler = toptransformangle.eulerAngles;
-					topangleeuler.z = topangle;
+					topangleeuler.z = 180;
 					toptransformangle.eulerAngles = topangleeuler;
 					transform.rotation = toptransformangle;
 					break;
 				case 1: //bottom
 					transform.position = new Vector3 (Random.Range (-3f, 3f), -5, 0);
-					int botangle = 0;
 					var bottransformangle = transform.rotation;
 					var botangleeuler = bottransformangle.eulerAngles;
-					botangleeuler.z = botangle;
+					botangleeuler.z = 0;
 					bottransformangle.eulerAngles = botangleeuler;
 					transform.rotation = bottransformangle;
 					break;
 				case 2: //right
 					transform.position = new Vector3 (3, Random.Range(-5f, 5f), 0);
-					int rightangle = 90;
 					var righttransformangle = transform.rotation;
 					var rightangleeuler = righttransformangle.eulerAngles;
-					rightangleeuler.z = rightangle;
+					rightangleeuler.z = 90;
 					righttransformangle.eulerAngles = rightangleeuler;
 					transform.rotation = righttransformangle;
 					break;
 				case 3: //left
 					transform.position = new Vector3 (-3, Random.Range(-5f, 5f), 0);
-					int leftangle = -90;
 					var lefttransformangle = transform.rotation;
 					var leftangleeuler = lefttransformangle.eulerAngles;
-					leftangleeuler.z = leftangle;
+					leftangleeuler.z = -90;
 					lefttransformangle.eulerAngles = leftangleeuler;
 					transform.rotation = lefttransformangle;
 					break;
@@ -149,9 +145,9 @@ public class EnemyScript : MonoBehaviour
 				// Places the enemy within 1 unit of the target on each axis, so target must
 				// already be set above.
 				float randomx = target.transform.position.x + Random.Range (-1.0f, 1.0f);
-				transform.position = transform.position = new Vector3 (randomx,transform.position.y,transform.position.z);
+				transform.position = new Vector3 (randomx,transform.position.y,transform.position.z);
 				float randomy = target.transform.position.y + Random.Range (-1.0f, 1.0f);
-				transform.position = transform.position = new Vector3 (transform.position.x,randomy,transform.position.z);
+				transform.position = new Vector3 (transform.position.x,randomy,transform.position.z);
 				GetComponent<Rigidbody2D>().AddTorque(100);
 				break;
 		}
@@ -162,12 +158,9 @@ public class EnemyScript : MonoBehaviour
 				var transformangle = transform.rotation;
 				var angleeuler = transformangle.eulerAngles;
 				// Integer Random.Range gives an extra tilt of -50 to 49 degrees.
-				float randomangle = angleeuler.z + Random.Range(-50,50);
-				var newtransformangle = transform.rotation;
-				var newangleeuler = newtransformangle.eulerAngles;
-				newangleeuler.z = randomangle;
-				newtransformangle.eulerAngles = newangleeuler;
-				transform.rotation = newtransformangle;
+				angleeuler.z += Random.Range(-50,50);
+				transformangle.eulerAngles = angleeuler;
+				transform.rotation = transformangle;
 				break;
 		}
 		
@@ -414,7 +407,7 @@ public class EnemyScript : MonoBehaviour
 		//Dropcoins
 		if (dropcoins)
 		if ((Elife != 0 && elifetimer > Time.time) || Elife == 0) {
-			Camera.main.GetComponent<StartScript>().coinsadded = Camera.main.GetComponent<StartScript>().coinsadded + 2; //coins
+			Camera.main.GetComponent<StartScript>().coinsadded += 2; //coins
 			Instantiate (Camera.main.GetComponent<GameScript>().enemycoineffect, gameObject.transform.position, Quaternion.identity); //effect
 		}
 		
@@ -457,16 +450,14 @@ public class EnemyScript : MonoBehaviour
 	/// </summary>
 	public virtual GameObject FindRandomGameObjectName (string name)
 	{
-		GameObject[] possibletarget; 
-		possibletarget = new GameObject[50];				
+		GameObject[] possibletarget = new GameObject[50];
 		int found = 0;
 		foreach (GameObject member in GameObject.FindGameObjectsWithTag("Enemy")) { //scan all enemies
 			if (member.name == name)  //look for name
 			if (member != gameObject) { //not myself
-			// This reduces to: the member's target is null or is this enemy.
+			// The member's target is null or is this enemy.
 			if (member.GetComponent<EnemyScript>().target == null ||
-				(member.GetComponent<EnemyScript>().target != null &&
-					member.GetComponent<EnemyScript>().target == gameObject)) { //not rotating
+				member.GetComponent<EnemyScript>().target == gameObject) { //not rotating
 					possibletarget [found] = member;
 					found++;
 				}

@@ -144,7 +144,6 @@ public class GameScript : MonoBehaviour
         //setting level
         leveltimes = new float[300];
         leveldata = new string[300];
-        i = -1;
         // Once -level reaches the length of this table, Update keeps using the last value and adds
         // extra enemies instead.
         endlesslevelfix = new int[12];
@@ -320,7 +319,7 @@ public class GameScript : MonoBehaviour
                 GUIleveltimer.transform.localScale = newscale_timer;
                 // Dividing by 5 turns remaining game seconds into shown seconds; 47 game seconds
                 // left shows Ceil(9.4) = 10.
-                GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5) + "";
+                GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5);
                 // The -1 check stops group spawning after the last scripted group has started.
                 if (Time.time > spawntimer && spawntimer != -1)
                 {
@@ -336,7 +335,7 @@ public class GameScript : MonoBehaviour
             else
             {
                 // level is negative here, so a level of -3 is shown as "Endless Lab 3".
-                GUILevelShow.GetComponent<TextMesh>().text = "Endless Lab " + (0-level);
+                GUILevelShow.GetComponent<TextMesh>().text = "Endless Lab " + -level;
                     // The bar fills from 0 to 15 over each 50-game-second stage and drops back to
                     // 0 after the offset advances.
                     float scale_timer = ((Time.time - endlesstimeroffset) / endlessleveltime) * 15;
@@ -345,7 +344,7 @@ public class GameScript : MonoBehaviour
                     GUIleveltimer.transform.localScale = newscale_timer;
                     // Shows elapsed shown seconds since the round began, because leveltimer holds
                     // the start time in this mode.
-                    GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((Time.time - leveltimer) / 5) + "";
+                    GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((Time.time - leveltimer) / 5);
                     // Each completed stage lowers level by one, which makes the next stage harder,
                     // and drops a heart. The offset grows by exactly one stage length, so a late
                     // frame does not shift later stages.
@@ -364,14 +363,14 @@ public class GameScript : MonoBehaviour
                             // d is drawn from 0 to -level−12 inclusive. At stage 14 d is 0–2, so
                             // the amount is Random.Range(3, 5+d), giving 3 to 6 at most; the
                             // interval is 2 or 3.
-                            int d = Random.Range(0, ((0-level)-endlesslevelfix.Length)+1);
+                            int d = Random.Range(0, (-level-endlesslevelfix.Length)+1);
                             EndlessSpawnNew(0, endlesslevelfix[endlesslevelfix.Length-1], Random.Range(3,5+d),Random.Range(2,4));
                         }
                         else
                         {
                             // Example: at stage 1 endlesslevelfix[1] is 1, so Random.Range(0, 1)
                             // can only pick enemy 0.
-                            EndlessSpawnNew(0, endlesslevelfix[0-level], Random.Range(3, 5), Random.Range(2, 4));
+                            EndlessSpawnNew(0, endlesslevelfix[-level], Random.Range(3, 5), Random.Range(2, 4));
                         }
                     }
             }
@@ -392,7 +391,7 @@ public class GameScript : MonoBehaviour
                 if (Time.time > lastcountertimer)
                 {
                     lastcountertimer = Time.time + 5;
-                    guiLastCounter.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5) + "";
+                    guiLastCounter.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5);
                     StartCoroutine(lerpcounter());
                 }
                 
@@ -409,7 +408,7 @@ public class GameScript : MonoBehaviour
                         // The counter is shown only after more than 25 game seconds. Example: 52
                         // game seconds elapsed gives Ceil(10.4) − 1 = 10, so it marks every tenth
                         // shown second.
-                        guiLastCounter.GetComponent<TextMesh>().text = "" + (Mathf.Ceil((Time.time - leveltimer) / 5) - 1) + "";
+                        guiLastCounter.GetComponent<TextMesh>().text = "" + (Mathf.Ceil((Time.time - leveltimer) / 5) - 1);
                         StartCoroutine(lerpcounter());
                     }
                 }
@@ -817,7 +816,7 @@ public class GameScript : MonoBehaviour
     {
 
         //split
-        string[] temparr = leveldata[level].Split("/"[0]);
+        string[] temparr = leveldata[level].Split('/');
 
         //copy
         levelspawndata = new Vector4[temparr.Length];
@@ -825,7 +824,7 @@ public class GameScript : MonoBehaviour
 
         for (int i = 0; i < levelspawndata.Length; i++)
         {
-            string[] temparr2 = temparr[i].Split(","[0]);
+            string[] temparr2 = temparr[i].Split(',');
             // The id and amount are parsed as integers, and the delay and interval as floats so
             // values such as 1.5 work on any device locale.
             levelspawndata[i] = new Vector4(float.Parse(temparr2[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(temparr2[1]), int.Parse(temparr2[2]), float.Parse(temparr2[3], System.Globalization.CultureInfo.InvariantCulture));

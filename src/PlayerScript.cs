@@ -272,9 +272,8 @@ public class PlayerScript : MonoBehaviour {
         // The flash is black after Damage and white after Safe; Damage sets targeta to 0.8, and
         // here it eases toward 0 by Time.deltaTime / 5 per frame.
         targeta = Mathf.Lerp(targeta, 0, Time.deltaTime / timescaleconstant);
-        var a = targeta;
         Color c = GUI.color;
-        c.a = a;
+        c.a = targeta;
         GUI.color = c;
         GUI.DrawTexture(new Rect(0, 0, sw, sh), tex[1]);
 
@@ -293,9 +292,8 @@ public class PlayerScript : MonoBehaviour {
     public virtual void DisplayControls()
     {
         GUI.color = Color.white;
-        float t=0.5f;
         Color c = GUI.color;
-        c.a = t;
+        c.a = 0.5f;
         GUI.color = c;
         // a is the control size in pixels, 150 scaled by sr. With a = 150 the resting knob sits at
         // y = sh - 300 and at x = sw - 300, or at x = 150 when StartScript.lefthander is set.
@@ -312,9 +310,8 @@ public class PlayerScript : MonoBehaviour {
         else
             GUI.DrawTexture(new Rect(mpos[0].x - a / 6, sh - mpos[0].y - a / 6, a / 2, a / 2), tex[3]);
 
-        t = 0.5f;
         c = GUI.color;
-        c.a = t;
+        c.a = 0.5f;
         GUI.color = c;
         // The pad position reads the lefthander key from PlayerPrefs, and the pad texture is drawn
         // only when joystickcontrol is off.
@@ -351,9 +348,8 @@ public class PlayerScript : MonoBehaviour {
                 if (invertenergy == invertenergym)
                 {
                     this.GetComponent<Collider2D>().enabled=false;
-                    var a = 0.2f;
                     Color c = this.GetComponent<SpriteRenderer>().color;
-                    c.a = a;
+                    c.a = 0.2f;
                     this.GetComponent<SpriteRenderer>().color = c;
                     timeslowing = 1;
                 }
@@ -365,7 +361,7 @@ public class PlayerScript : MonoBehaviour {
                     timeslowing = 1;
                     Time.timeScale = 1;
                     timescalefactor = (int)Time.timeScale;
-                    Instantiate(playerskillbullet, this.transform.position + new Vector3(0, 0, 0), Quaternion.identity);
+                    Instantiate(playerskillbullet, this.transform.position, Quaternion.identity);
                 }
                 break;
             default:
@@ -397,9 +393,8 @@ public class PlayerScript : MonoBehaviour {
                 if (timeslowing == 1)
                 {
                     timeslowing = 0;
-                    var a = 1;
                     Color c = this.GetComponent<SpriteRenderer>().color;
-                    c.a = a;
+                    c.a = 1;
                     this.GetComponent<SpriteRenderer>().color = c;
                     this.GetComponent<Collider2D>().enabled = true;
                 }
@@ -432,7 +427,7 @@ public class PlayerScript : MonoBehaviour {
         // of mhp 4 gives 1.25, and its 0.75 fraction sets the text and ring colours between
         // color[1]/color[3] at empty and color[0]/color[2] at full.
         var seta = hp * 1f / mhp + 0.5f;
-        Hpobj.GetComponent<TextMesh>().text = string.Empty + hp;
+        Hpobj.GetComponent<TextMesh>().text = hp.ToString();
         Vector3 s = Hpobjc.transform.localScale;
         s.x = Mathf.Lerp(Hpobjc.transform.localScale.x, seta, Time.deltaTime / timescaleconstant);
         Hpobjc.transform.localScale = s;
@@ -535,7 +530,7 @@ public class PlayerScript : MonoBehaviour {
     {
         if (other.gameObject.tag == "coin")
         {
-            Camera.main.GetComponent<StartScript>().coinsadded = Camera.main.GetComponent<StartScript>().coinsadded + 5;
+            Camera.main.GetComponent<StartScript>().coinsadded += 5;
             Instantiate(Camera.main.GetComponent<GameScript>().coineffect, other.gameObject.transform.position, Quaternion.identity);
             Destroy(other.gameObject);
         }
@@ -595,7 +590,7 @@ public class PlayerScript : MonoBehaviour {
     /// </summary>
     public virtual void SetHp0()
     {
-        Hpobj.GetComponent<TextMesh>().text = string.Empty + 0;
+        Hpobj.GetComponent<TextMesh>().text = "0";
     }
 
     public virtual void KilledEnemy()

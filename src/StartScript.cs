@@ -420,7 +420,7 @@ public partial class StartScript : MonoBehaviour
 		level[8] = 15;
 		level[9] = 15;
 		CounterObj = GameObject.Find("GUI-Counter").gameObject;
-		int index = default(int);
+		int index;
 		tutorialobj = new GameObject[5];
 		// Finds "GUI-Tutorial-1" to "GUI-Tutorial-4" and stores them under the matching index.
 		for (index = 1; index <= 4; index++)
@@ -632,12 +632,12 @@ public partial class StartScript : MonoBehaviour
 				GUI.color = tint;
 				GUI.color = Color.green;
 			}
-			GUI.Button(new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f), string.Empty, GUIstyle[27]);
+			GUI.Button(new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, 150f * sr, 150f * sr), string.Empty, GUIstyle[27]);
 			// GUI rects measure y from the top while mpos measures it from the bottom, hence sh -
 			// y in the hit test. Holding the pointer on the button starts the run.
 			if (Input.GetMouseButton(0))
 			{
-				if (new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, (150f * sr) * 1f, (150f * sr) * 1f).Contains(new Vector2(mpos[0].x, sh - mpos[0].y)))
+				if (new Rect(sw - (150f * sr) * 2f, sh - (150f * sr) * 2f, 150f * sr, 150f * sr).Contains(new Vector2(mpos[0].x, sh - mpos[0].y)))
 				{
 					// SendMessage also reaches this script's own StartGame, which resets
 					// coinsadded for the new run.
@@ -833,7 +833,7 @@ public partial class StartScript : MonoBehaviour
 				GUI.color = Color.white;
 				if (GetComponent<GameScript>().playerobj != null)
 				{
-					float pausex = default(float);
+					float pausex;
 					// Right-handed players get the pause button at bottom left, left-handed
 					// players at bottom right.
 					if (lefthander == 0)
@@ -906,13 +906,11 @@ public partial class StartScript : MonoBehaviour
 				MonoBehaviour.print(endlessnewrecord);
 				if (endlessnewrecord == 1)
 				{
-					GUIstyle[8].fontSize = GUIstyle[8].fontSize / 1;
 					GUI.color = Color.red;
 					tint = GUI.color;
 					tint.a = lerp[3];
 					GUI.color = tint;
 					GUI.Label(new Rect(sw / 2f - 200f * sr, sh / 2f - 150f * sr, 400f * sr, 100f * sr), "new record", GUIstyle[8]);
-					GUIstyle[8].fontSize = GUIstyle[8].fontSize * 1;
 				}
 			}
 			// The title is drawn 1.5 times larger and then restored, since the style is shared
@@ -1213,8 +1211,8 @@ public partial class StartScript : MonoBehaviour
 				{
 					drawlegendary.active = true;
 				}
-				drawAobj = (GameObject)Instantiate(draweffectA, Vector3.zero + new Vector3(0f, -0.5f, 0f), Quaternion.identity);
-				drawBobj = (GameObject)Instantiate(draweffectB, Vector3.zero + new Vector3(0f, -0.5f, 0f), Quaternion.identity);
+				drawAobj = (GameObject)Instantiate(draweffectA, new Vector3(0f, -0.5f, 0f), Quaternion.identity);
+				drawBobj = (GameObject)Instantiate(draweffectB, new Vector3(0f, -0.5f, 0f), Quaternion.identity);
 				drawplayer.GetComponent<SpriteRenderer>().sprite = charactersprite[ranc];
 				// Ownership is saved right away, before the player leaves the reveal.
 				characterown[ranc] = 1;
@@ -1254,7 +1252,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void displaytutorialobj(int id)
 	{
-		int index = default(int);
+		int index;
 		for (index = 1; index < tutorialobj.Length; index++)
 		{
 			if (index == id)
@@ -1279,7 +1277,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void ShowCharacters(float alpha)
 	{
-		int index = default(int);
+		int index;
 		float iconsize = 150f * sr;
 		Color tint;
 		for (index = 0; index < charactertex.Length; index++)
@@ -1416,7 +1414,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		GUIstate = -1;
 		cutsceneing = 1;
-		int i = default(int);
+		int i;
 		cutsceneoffset = 0f;
 		yield return new WaitForSeconds(1f);
 		for (i = 0; i < 60; i++)
@@ -1534,9 +1532,8 @@ public partial class StartScript : MonoBehaviour
 	{
 		lerp[id] = from;
 		lerptarget[id] = to;
-		int i = default(int);
-		float lasttime = default(float);
-		lasttime = Time.realtimeSinceStartup;
+		int i;
+		float lasttime = Time.realtimeSinceStartup;
 		for (i = 0; i < 90; i++)
 		{
 			// Each step covers frameTime * speed * 1.5 of the remaining gap. Example: speed 3 at
@@ -1557,8 +1554,8 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void ShowLevel()
 	{
-		int index = default(int);
-		int column = default(int);
+		int index;
+		int column;
 		int row = 0;
 		int levelid = 0;
 		float cellsize = 200f * sr;
@@ -1703,7 +1700,7 @@ public partial class StartScript : MonoBehaviour
 								GUIstate = -3;
 							}
 						}
-						GUI.color = color[0] * 1f;
+						GUI.color = color[0];
 						tint = GUI.color;
 						tint.a = lerp[1] * 0.7f;
 						GUI.color = tint;
@@ -1722,14 +1719,14 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void GameOver2(float per)
 	{
-		int survivedtime = default(int);
+		int survivedtime;
 		GUIstate = 3;
 		StartCoroutine(Lerp(3, 0f, 1f, 3f));
 		lefthp = 0;
 		leftpercentage = per;
 		showpercentage = 100f;
 		// Regular levels give no coins on a loss.
-		if (!(levelnow < 0))
+		if (levelnow >= 0)
 		{
 			coinsaddedlerp = 0f;
 			coinsadded = 0;
@@ -1783,7 +1780,7 @@ public partial class StartScript : MonoBehaviour
 		showpercentage = 100f;
 		coinsaddedlerp = 0f;
 		levelnames = getlevelname(levelnow);
-		coinsadded = (int)(coinsadded + Mathf.Round(lefthp * 3f + (levelnames.x + 1f + levelnames.y + 1f) * 1f));
+		coinsadded = (int)(coinsadded + Mathf.Round(lefthp * 3f + (levelnames.x + 1f + levelnames.y + 1f)));
 		// A level that is unlocked but has no stars yet (0) counts as a first clear.
 		if (levelstar[levelnow] == 0)
 		{
@@ -1794,8 +1791,7 @@ public partial class StartScript : MonoBehaviour
 		{
 			newlevelunlocked = 0;
 		}
-		int selectedcharacter = characterid;
-		if (selectedcharacter == 13)
+		if (characterid == 13)
 		{
 			coinsadded = (int)Mathf.Round(coinsadded * 1.1f);
 		}
@@ -1819,7 +1815,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void Getmpos()
 	{
-		int index = default(int);
+		int index;
 		for (index = 0; index < mpos.Length; index++)
 		{
 			lmpos[index] = mpos[index];
@@ -1860,13 +1856,13 @@ public partial class StartScript : MonoBehaviour
 	public virtual void getall()
 	{
 		string text = null;
-		int index = default(int);
+		int index;
 		if (PlayerPrefs.HasKey("SaveData"))
 		{
 			text = PlayerPrefs.GetString("SaveData");
 			if (text.IndexOf("/") != -1)
 			{
-				string[] array = text.Split("/"[(0)]);
+				string[] array = text.Split('/');
 				for (index = 0; index < array.Length; index++)
 				{
 					if (!string.IsNullOrEmpty(array[index]))
@@ -1889,10 +1885,10 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void initall()
 	{
-		int index = default(int);
+		int index;
 		string text = string.Empty;
 		levelstar[0] = 0;
-		text += levelstar[index];
+		text += levelstar[0];
 		for (index = 1; index < levelstar.Length; index++)
 		{
 			levelstar[index] = -1;
@@ -1907,7 +1903,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void saveall()
 	{
-		int index = default(int);
+		int index;
 		string text = string.Empty;
 		for (index = 0; index < levelstar.Length; index++)
 		{
@@ -1926,7 +1922,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void UnlockAll()
 	{
-		int index = default(int);
+		int index;
 		string text = string.Empty;
 		guitotalstar = 100;
 		for (index = 0; index < levelstar.Length; index++)
@@ -1965,7 +1961,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual Vector2 getlevelname(int levelnow)
 	{
-		int index = default(int);
+		int index;
 		Vector2 result = new Vector2();
 		if (levelnow < 0)
 		{
@@ -1992,7 +1988,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual int totalstar()
 	{
-		int index = default(int);
+		int index;
 		int num = 0;
 		for (index = 0; index < levelstar.Length; index++)
 		{
@@ -2011,7 +2007,7 @@ public partial class StartScript : MonoBehaviour
 	public virtual void checkunlocknewlevel()
 	{
 		guitotalstar = totalstar();
-		int index = default(int);
+		int index;
 		for (index = 0; index < levelrequirestar.Length; index++)
 		{
 			if (levelrequirestar[index] != 0 && guitotalstar >= levelrequirestar[index] && levelstar[index] == -1)
@@ -2028,8 +2024,8 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void setlevelrequirestar()
 	{
-		int index = default(int);
-		int num = default(int);
+		int index;
+		int num = 0;
 		for (index = 0; index < level.Length; index++)
 		{
 			num += level[index];
@@ -2043,7 +2039,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void savecharacter()
 	{
-		int index = default(int);
+		int index;
 		string text = string.Empty;
 		for (index = 0; index < charactertex.Length; index++)
 		{
@@ -2063,10 +2059,10 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void getcharacter()
 	{
-		int index = default(int);
+		int index;
 		if (PlayerPrefs.HasKey("charactersave"))
 		{
-			string[] array = PlayerPrefs.GetString("charactersave").Split(","[(0)]);
+			string[] array = PlayerPrefs.GetString("charactersave").Split(',');
 			for (index = 0; index < array.Length; index++)
 			{
 				characterown[index] = UnityBuiltins.parseInt(array[index]);
@@ -2218,17 +2214,16 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void HandleShowResult(ShowResult result)
 	{
-		ShowResult showResult = result;
-		if (showResult == ShowResult.Finished)
+		if (result == ShowResult.Finished)
 		{
 			updatecoin(coins + Mathf.Clamp(coinsadded, 10, coinsadded) + 100);
 			advertised = 1;
 		}
-		else if (showResult == ShowResult.Skipped)
+		else if (result == ShowResult.Skipped)
 		{
 			Debug.Log("The ad was skipped before reaching the end.");
 		}
-		else if (showResult == ShowResult.Failed)
+		else if (result == ShowResult.Failed)
 		{
 			Debug.LogError("The ad failed to be shown.");
 		}
@@ -2263,7 +2258,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void Updateendlesshighscore(int nscore)
 	{
-		if (!(endlesshighscore >= nscore))
+		if (nscore > endlesshighscore)
 		{
 			endlesshighscore = nscore;
 			PlayerPrefs.SetInt("endlesshighscore", nscore);
@@ -2301,7 +2296,7 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual bool checkallunlocked()
 	{
-		int index = default(int);
+		int index;
 		for (index = 0; index < characterown.Length; index++)
 		{
 			if (characterown[index] == 0)
