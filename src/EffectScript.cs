@@ -36,7 +36,7 @@ public class EffectScript : MonoBehaviour
 		if (speed == 0)
 			speed = 1;
 		
-		Blife = Blife * 5;
+		Blife = Blife * timescaleconstant;
 		btimer = Time.time + Blife;
 		size.x = transform.localScale.x;
 		size.y = transform.localScale.y;
@@ -64,7 +64,7 @@ public class EffectScript : MonoBehaviour
 		
 		//Sound
 		if (soundeffect != null)
-			soundeffect.pitch = Time.timeScale/5;
+			soundeffect.pitch = Time.timeScale/timescaleconstant;
 		
 		// Once the lifetime passes, the effect is removed instead of updated.
 		if (Time.time > btimer) { //die

@@ -317,9 +317,9 @@ public class GameScript : MonoBehaviour
                 Vector3 newscale_timer = GUIleveltimer.transform.localScale;
                 newscale_timer.x = scale_timer;
                 GUIleveltimer.transform.localScale = newscale_timer;
-                // Dividing by 5 turns remaining game seconds into shown seconds; 47 game seconds
-                // left shows Ceil(9.4) = 10.
-                GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5);
+                // Dividing by timescaleconstant turns remaining game seconds into shown seconds; 47 game
+                // seconds left shows Ceil(9.4) = 10.
+                GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / timescaleconstant);
                 // The -1 check stops group spawning after the last scripted group has started.
                 if (Time.time > spawntimer && spawntimer != -1)
                 {
@@ -344,7 +344,7 @@ public class GameScript : MonoBehaviour
                     GUIleveltimer.transform.localScale = newscale_timer;
                     // Shows elapsed shown seconds since the round began, because leveltimer holds
                     // the start time in this mode.
-                    GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((Time.time - leveltimer) / 5);
+                    GUIleveltimerword.GetComponent<TextMesh>().text = "" + Mathf.Ceil((Time.time - leveltimer) / timescaleconstant);
                     // Each completed stage lowers level by one, which makes the next stage harder,
                     // and drops a heart. The offset grows by exactly one stage length, so a late
                     // frame does not shift later stages.
@@ -390,8 +390,8 @@ public class GameScript : MonoBehaviour
                 // seconds, showing the remaining shown seconds counting down from 10.
                 if (Time.time > lastcountertimer)
                 {
-                    lastcountertimer = Time.time + 5;
-                    guiLastCounter.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / 5);
+                    lastcountertimer = Time.time + timescaleconstant;
+                    guiLastCounter.GetComponent<TextMesh>().text = "" + Mathf.Ceil((leveltimer - Time.time) / timescaleconstant);
                     StartCoroutine(lerpcounter());
                 }
                 
@@ -408,7 +408,7 @@ public class GameScript : MonoBehaviour
                         // The counter is shown only after more than 25 game seconds. Example: 52
                         // game seconds elapsed gives Ceil(10.4) − 1 = 10, so it marks every tenth
                         // shown second.
-                        guiLastCounter.GetComponent<TextMesh>().text = "" + (Mathf.Ceil((Time.time - leveltimer) / 5) - 1);
+                        guiLastCounter.GetComponent<TextMesh>().text = "" + (Mathf.Ceil((Time.time - leveltimer) / timescaleconstant) - 1);
                         StartCoroutine(lerpcounter());
                     }
                 }
@@ -471,7 +471,7 @@ public class GameScript : MonoBehaviour
         Instantiate(startgameeffect, Vector3.zero, Quaternion.identity);
 
         //timecontroller
-        Time.timeScale = 5;
+        Time.timeScale = timescaleconstant;
 
         leveltimecounter = 0;
         timescalefactor = (int)Time.timeScale;
@@ -613,7 +613,7 @@ public class GameScript : MonoBehaviour
                 // The record effect is shown only in endless mode, where level is negative, and
                 // only when the stored highscore is below the seconds survived that GameOver2
                 // counts after the 3-second wait below.
-                if ((GetComponent<StartScript>().endlesshighscore < (int)((Time.time + 3 - leveltimer) / 5f)) && level < 0)
+                if ((GetComponent<StartScript>().endlesshighscore < (int)((Time.time + 3 - leveltimer) / timescaleconstant)) && level < 0)
                 {
                     Instantiate(effectendlessnewrecord, new Vector3(0, 1, 0), Quaternion.identity);
                 }

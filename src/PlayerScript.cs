@@ -66,7 +66,8 @@ public class PlayerScript : MonoBehaviour {
     private float targeta;
     private int timescalefactor;
     /// <summary>
-    /// Divides Time.deltaTime in the flash and hp ring smoothing, so both ease five times slower.
+    /// The normal round's time scale, which SkillDeactivate restores. It divides Time.deltaTime
+    /// in the flash and hp ring smoothing and the energy refill, so these run five times slower.
     /// </summary>
     private int timescaleconstant=5;
     /// <summary>
@@ -385,7 +386,7 @@ public class PlayerScript : MonoBehaviour {
                 if (timeslowing == 1)
                 {
                     timeslowing = 0;
-                    Time.timeScale = 5;
+                    Time.timeScale = timescaleconstant;
                     timescalefactor = (int)Time.timeScale;
                 }
                 break;
@@ -404,7 +405,7 @@ public class PlayerScript : MonoBehaviour {
                 if (timeslowing == 1)
                 {
                     timeslowing = 0;
-                    Time.timeScale = 5;
+                    Time.timeScale = timescaleconstant;
                     Destroy(bulletspawnobj);
                 }
                 break;
@@ -412,7 +413,7 @@ public class PlayerScript : MonoBehaviour {
                 if (timeslowing == 1)
                 {
                     timeslowing = 0;
-                    Time.timeScale = 5;
+                    Time.timeScale = timescaleconstant;
                     timescalefactor = (int)Time.timeScale;
                 }
                 break;
@@ -455,7 +456,7 @@ public class PlayerScript : MonoBehaviour {
         }
         else
         {
-            invertenergy += Time.deltaTime/5 * invertaddrate;
+            invertenergy += Time.deltaTime/timescaleconstant * invertaddrate;
         }
         // Clamping keeps the energy within 0 to invertenergym, which lets the equality test in
         // SkillActivate succeed.
