@@ -676,11 +676,11 @@ public class GameScript : MonoBehaviour
     /// </summary>
     public IEnumerator SpawnHeart()
     {
-        GameObject g = Instantiate(heartobj, new Vector3(Random.Range(-2.5f, 2.5f), Random.Range(-4.5f, 4.5f), -1), Quaternion.identity) as GameObject;
-        Vector3 rotation = g.transform.localRotation.eulerAngles;
+        GameObject heart = Instantiate(heartobj, new Vector3(Random.Range(-2.5f, 2.5f), Random.Range(-4.5f, 4.5f), -1), Quaternion.identity) as GameObject;
+        Vector3 rotation = heart.transform.localRotation.eulerAngles;
         rotation.z = Random.Range(0, 360);
-        g.transform.localRotation = Quaternion.Euler(rotation);
-        g.transform.parent = spawnparent.transform;
+        heart.transform.localRotation = Quaternion.Euler(rotation);
+        heart.transform.parent = spawnparent.transform;
         float size = 0;
         int i;
         
@@ -688,24 +688,24 @@ public class GameScript : MonoBehaviour
         {
             // Unity's == returns true for a destroyed object, so growth stops if the heart is
             // collected or the round is cleared mid-animation.
-            if (g == null)
+            if (heart == null)
             {
                 break;
             }
-            Vector3 scale = g.transform.localScale;
+            Vector3 scale = heart.transform.localScale;
             scale.x = size;
             scale.y = size;
-            g.transform.localScale = scale;
+            heart.transform.localScale = scale;
             size = Mathf.Lerp(size, 0.2f, Time.deltaTime * 2);
             yield return null;
         }
-        if (g != null)
+        if (heart != null)
         {
             size = 0.2f;
-            Vector3 scale = g.transform.localScale;
+            Vector3 scale = heart.transform.localScale;
             scale.x = size;
             scale.y = size;
-            g.transform.localScale = scale;
+            heart.transform.localScale = scale;
         }
     }
     /// <summary>
@@ -714,34 +714,34 @@ public class GameScript : MonoBehaviour
     public IEnumerator SpawnCoin()
     {
 
-        GameObject g = Instantiate(coinobj,new Vector3(Random.Range(-3f, 3f), Random.Range(-5f, 5f), -1), Quaternion.identity) as GameObject;
-        Vector3 rotation = g.transform.localRotation.eulerAngles;
+        GameObject coin = Instantiate(coinobj,new Vector3(Random.Range(-3f, 3f), Random.Range(-5f, 5f), -1), Quaternion.identity) as GameObject;
+        Vector3 rotation = coin.transform.localRotation.eulerAngles;
         rotation.z = Random.Range(0, 360);
-        g.transform.localRotation = Quaternion.Euler(rotation);
-        g.transform.parent = spawnparent.transform;
+        coin.transform.localRotation = Quaternion.Euler(rotation);
+        coin.transform.parent = spawnparent.transform;
         float size = 0;
         int i;
 
         for (i = 0; i < 30; i++)
         {
-            if (g == null)
+            if (coin == null)
             {
                 break;
             }
-            Vector3 scale = g.transform.localScale;
+            Vector3 scale = coin.transform.localScale;
             scale.x = size;
             scale.y = size;
-            g.transform.localScale = scale;
+            coin.transform.localScale = scale;
             size = Mathf.Lerp(size, 0.08f, Time.deltaTime * 2);
             yield return null;
         }
-        if (g != null)
+        if (coin != null)
         {
             size = 0.08f;
-            Vector3 scale = g.transform.localScale;
+            Vector3 scale = coin.transform.localScale;
             scale.x = size;
             scale.y = size;
-            g.transform.localScale = scale;
+            coin.transform.localScale = scale;
         }
     }
 
@@ -800,12 +800,12 @@ public class GameScript : MonoBehaviour
     {
         // The enemy starts at (100, 100, 0) with a random z rotation; this method sets no other
         // position.
-        GameObject x = Instantiate(enemy[id], new Vector3(100, 100, 0), Quaternion.identity) as GameObject;
-        x.transform.parent = spawnparent.transform;
+        GameObject newenemy = Instantiate(enemy[id], new Vector3(100, 100, 0), Quaternion.identity) as GameObject;
+        newenemy.transform.parent = spawnparent.transform;
 
-        Vector3 rotation = x.transform.localRotation.eulerAngles;
+        Vector3 rotation = newenemy.transform.localRotation.eulerAngles;
         rotation.z = Random.Range(0, 360);
-        x.transform.localRotation = Quaternion.Euler(rotation);
+        newenemy.transform.localRotation = Quaternion.Euler(rotation);
     }
 
     /// <summary>
@@ -816,18 +816,18 @@ public class GameScript : MonoBehaviour
     {
 
         //split
-        string[] temparr = leveldata[level].Split('/');
+        string[] groups = leveldata[level].Split('/');
 
         //copy
-        levelspawndata = new Vector4[temparr.Length];
+        levelspawndata = new Vector4[groups.Length];
 
 
         for (int i = 0; i < levelspawndata.Length; i++)
         {
-            string[] temparr2 = temparr[i].Split(',');
+            string[] values = groups[i].Split(',');
             // The id and amount are parsed as integers, and the delay and interval as floats so
             // values such as 1.5 work on any device locale.
-            levelspawndata[i] = new Vector4(float.Parse(temparr2[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(temparr2[1]), int.Parse(temparr2[2]), float.Parse(temparr2[3], System.Globalization.CultureInfo.InvariantCulture));
+            levelspawndata[i] = new Vector4(float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(values[1]), int.Parse(values[2]), float.Parse(values[3], System.Globalization.CultureInfo.InvariantCulture));
         }
 
     }

@@ -522,8 +522,8 @@ public class PlayerScript : MonoBehaviour {
         // The ship's up axis turns away from target, which is the previous position, so the ship
         // faces along its movement, easing at Time.deltaTime * 10 per step.
         Vector3 diff = target-transform.position;
-        float h = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-        Quaternion q = Quaternion.AngleAxis(h + 90, Vector3.forward);
+        float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
+        Quaternion q = Quaternion.AngleAxis(angle + 90, Vector3.forward);
         transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * 10);
     }
 
@@ -550,39 +550,39 @@ public class PlayerScript : MonoBehaviour {
     {
         // The pickup appears at a random point within x -2.5 to 2.5 and y -4.5 to 4.5, at z -1,
         // with a random spin, parented to GameScript's spawnparent.
-        var p= Instantiate(skillpickup, new Vector3(Random.Range(-2.5f, 2.5f), Random.Range(-4.5f, 4.5f), -1), Quaternion.identity) as GameObject;
-        Quaternion rot = p.transform.rotation;
+        var pickup= Instantiate(skillpickup, new Vector3(Random.Range(-2.5f, 2.5f), Random.Range(-4.5f, 4.5f), -1), Quaternion.identity) as GameObject;
+        Quaternion rot = pickup.transform.rotation;
         Vector3 e = rot.eulerAngles;
         e.z = Random.Range(0, 360);
         rot.eulerAngles = e;
-        p.transform.rotation = rot;
-        p.transform.parent = Camera.main.GetComponent<GameScript>().spawnparent.transform;
+        pickup.transform.rotation = rot;
+        pickup.transform.parent = Camera.main.GetComponent<GameScript>().spawnparent.transform;
         var size = 0f;
         Vector3 s;
         // Over 30 frames the pickup grows from 0 toward 0.2 by Lerp, stopping early if it has been
         // collected and destroyed, then snaps to exactly 0.2.
         for (var i = 0; i < 30; ++i)
         {
-            if (p == null)
+            if (pickup == null)
                 break;
-            s = p.transform.localScale;
+            s = pickup.transform.localScale;
             s.x = size;
-            p.transform.localScale = s;
-            s = p.transform.localScale;
+            pickup.transform.localScale = s;
+            s = pickup.transform.localScale;
             s.y = size;
-            p.transform.localScale = s;
+            pickup.transform.localScale = s;
             size = Mathf.Lerp(size, 0.2f, Time.deltaTime*2);
             yield return null;
         }
-        if (p != null)
+        if (pickup != null)
         {
             size = 0.2f;
-            s = p.transform.localScale;
+            s = pickup.transform.localScale;
             s.x = size;
-            p.transform.localScale = s;
-            s = p.transform.localScale;
+            pickup.transform.localScale = s;
+            s = pickup.transform.localScale;
             s.y = size;
-            p.transform.localScale = s;
+            pickup.transform.localScale = s;
         }
     }
 

@@ -336,7 +336,7 @@ public partial class StartScript : MonoBehaviour
 	/// <summary>
 	/// Index of the character drawn most recently.
 	/// </summary>
-	private int ranc;
+	private int drawncharacter;
 
 	/// <summary>
 	/// Chapter whose title row is the last one at or above mid-screen in the current level-list
@@ -1192,30 +1192,30 @@ public partial class StartScript : MonoBehaviour
 				// Draws random indexes until one has the rarity tier rolled earlier.
 				for (; ; )
 				{
-					ranc = UnityEngine.Random.Range(0, charactertex.Length);
-					if (characterrare[ranc] == drawrarity)
+					drawncharacter = UnityEngine.Random.Range(0, charactertex.Length);
+					if (characterrare[drawncharacter] == drawrarity)
 					{
 						break;
 					}
 				}
 				// The "new" badge appears only if the character was not owned before this draw.
-				if (characterown[ranc] == 0)
+				if (characterown[drawncharacter] == 0)
 				{
 					drawnew.active = true;
 				}
-				if (characterrare[ranc] == 1)
+				if (characterrare[drawncharacter] == 1)
 				{
 					drawrare.active = true;
 				}
-				if (characterrare[ranc] == 2)
+				if (characterrare[drawncharacter] == 2)
 				{
 					drawlegendary.active = true;
 				}
 				drawAobj = (GameObject)Instantiate(draweffectA, new Vector3(0f, -0.5f, 0f), Quaternion.identity);
 				drawBobj = (GameObject)Instantiate(draweffectB, new Vector3(0f, -0.5f, 0f), Quaternion.identity);
-				drawplayer.GetComponent<SpriteRenderer>().sprite = charactersprite[ranc];
+				drawplayer.GetComponent<SpriteRenderer>().sprite = charactersprite[drawncharacter];
 				// Ownership is saved right away, before the player leaves the reveal.
-				characterown[ranc] = 1;
+				characterown[drawncharacter] = 1;
 				savecharacter();
 				draweffect2.GetComponent<ParticleSystem>().Play();
 				draweffect.SendMessage("triggerme");
@@ -1230,7 +1230,7 @@ public partial class StartScript : MonoBehaviour
 		// Shows the drawn character's name; back resets the effects and hides the draw scene.
 		case 6:
 			GUI.color = Color.white;
-			GUI.Label(new Rect(sw / 2f - 400f * sr, sh - 300f * sr, 800f * sr, 65f * sr), charactername[ranc], GUIstyle[16]);
+			GUI.Label(new Rect(sw / 2f - 400f * sr, sh - 300f * sr, 800f * sr, 65f * sr), charactername[drawncharacter], GUIstyle[16]);
 			if (GUI.Button(new Rect(sw / 2f - 100f * sr, sh - 200f * sr, 200f * sr, 65f * sr), "back", GUIstyle[13]))
 			{
 				if (muteeffect == 0)
@@ -1452,7 +1452,7 @@ public partial class StartScript : MonoBehaviour
 		GUI.color = new Color(0.2f, 0.2f, 0.2f, alpha);
 		GUI.DrawTexture(new Rect(0f, 0f, sw, sh), tex[0]);
 		// Font size of the shared style is saved and restored around the label.
-		float num = GUIstyle[4].fontSize;
+		float savedfontsize = GUIstyle[4].fontSize;
 		GUI.color = new Color(0.7f, 0.7f, 1f, alpha * 0.8f);
 		float buttonsize = sw / 2f * (2f - alpha);
 		if (lefthander == 1)
@@ -1471,7 +1471,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		GUIstyle[4].fontSize = (int)(70f * sr);
 		GUI.Label(new Rect(0f, sh / 2f - 400f * sr, sw, 100f * sr), "This game is an one handed game\nPlease choose your side", GUIstyle[4]);
-		GUIstyle[4].fontSize = (int)num;
+		GUIstyle[4].fontSize = (int)savedfontsize;
 	}
 
 	/// <summary>
@@ -1482,7 +1482,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		GUI.color = new Color(0.2f, 0.2f, 0.2f, 1f);
 		GUI.DrawTexture(new Rect(0f, 0f, sw, sh), tex[0]);
-		float num = GUIstyle[4].fontSize;
+		float savedfontsize = GUIstyle[4].fontSize;
 		GUI.color = new Color(0.7f, 0.7f, 1f, 0.8f);
 		if (GUI.Button(new Rect(0f, sh / 2f - sw / 4f, sw / 2f, sw / 2f), "Left handed", GUIstyle[26]))
 		{
@@ -1503,7 +1503,7 @@ public partial class StartScript : MonoBehaviour
 		GUI.color = new Color(0.9f, 0.9f, 0.9f, 1f);
 		GUIstyle[4].fontSize = (int)(70f * sr);
 		GUI.Label(new Rect(0f, sh / 2f - 400f * sr, sw, 100f * sr), "This game is an one handed game\nPlease choose your side", GUIstyle[4]);
-		GUIstyle[4].fontSize = (int)num;
+		GUIstyle[4].fontSize = (int)savedfontsize;
 	}
 
 	/// <summary>
@@ -1862,12 +1862,12 @@ public partial class StartScript : MonoBehaviour
 			text = PlayerPrefs.GetString("SaveData");
 			if (text.IndexOf("/") != -1)
 			{
-				string[] array = text.Split('/');
-				for (index = 0; index < array.Length; index++)
+				string[] stars = text.Split('/');
+				for (index = 0; index < stars.Length; index++)
 				{
-					if (!string.IsNullOrEmpty(array[index]))
+					if (!string.IsNullOrEmpty(stars[index]))
 					{
-						levelstar[index] = UnityBuiltins.parseInt(array[index]);
+						levelstar[index] = UnityBuiltins.parseInt(stars[index]);
 					}
 				}
 			}
@@ -1989,15 +1989,15 @@ public partial class StartScript : MonoBehaviour
 	public virtual int totalstar()
 	{
 		int index;
-		int num = 0;
+		int total = 0;
 		for (index = 0; index < levelstar.Length; index++)
 		{
 			if (levelstar[index] > 0)
 			{
-				num += levelstar[index];
+				total += levelstar[index];
 			}
 		}
-		return num;
+		return total;
 	}
 
 	/// <summary>
@@ -2025,11 +2025,11 @@ public partial class StartScript : MonoBehaviour
 	public virtual void setlevelrequirestar()
 	{
 		int index;
-		int num = 0;
+		int chapterstart = 0;
 		for (index = 0; index < level.Length; index++)
 		{
-			num += level[index];
-			levelrequirestar[num] = num;
+			chapterstart += level[index];
+			levelrequirestar[chapterstart] = chapterstart;
 		}
 	}
 
@@ -2062,10 +2062,10 @@ public partial class StartScript : MonoBehaviour
 		int index;
 		if (PlayerPrefs.HasKey("charactersave"))
 		{
-			string[] array = PlayerPrefs.GetString("charactersave").Split(',');
-			for (index = 0; index < array.Length; index++)
+			string[] owned = PlayerPrefs.GetString("charactersave").Split(',');
+			for (index = 0; index < owned.Length; index++)
 			{
-				characterown[index] = UnityBuiltins.parseInt(array[index]);
+				characterown[index] = UnityBuiltins.parseInt(owned[index]);
 			}
 			for (; index < charactertex.Length; index++)
 			{
@@ -2131,8 +2131,8 @@ public partial class StartScript : MonoBehaviour
 	/// </summary>
 	public virtual void Displaymusic()
 	{
-		float num = 80f * sr;
-		if (GUI.Button(new Rect(10f * sr, 10f * sr, num, num), string.Empty, GUIstyle[17]))
+		float buttonsize = 80f * sr;
+		if (GUI.Button(new Rect(10f * sr, 10f * sr, buttonsize, buttonsize), string.Empty, GUIstyle[17]))
 		{
 			muteeffect = 1 - muteeffect;
 			if (muteeffect == 0)
@@ -2141,7 +2141,7 @@ public partial class StartScript : MonoBehaviour
 			}
 			savemusic();
 		}
-		if (GUI.Button(new Rect(10f * sr + 20f * sr + num, 10f * sr, num, num), string.Empty, GUIstyle[18]))
+		if (GUI.Button(new Rect(10f * sr + 20f * sr + buttonsize, 10f * sr, buttonsize, buttonsize), string.Empty, GUIstyle[18]))
 		{
 			mutemusic = 1 - mutemusic;
 			if (mutemusic == 1)
@@ -2160,11 +2160,11 @@ public partial class StartScript : MonoBehaviour
 		}
 		if (muteeffect == 1)
 		{
-			GUI.DrawTexture(new Rect(10f * sr, 10f * sr, num, num), tex[8]);
+			GUI.DrawTexture(new Rect(10f * sr, 10f * sr, buttonsize, buttonsize), tex[8]);
 		}
 		if (mutemusic == 1)
 		{
-			GUI.DrawTexture(new Rect(10f * sr + 10f * sr + num, 10f * sr, num, num), tex[8]);
+			GUI.DrawTexture(new Rect(10f * sr + 10f * sr + buttonsize, 10f * sr, buttonsize, buttonsize), tex[8]);
 		}
 	}
 

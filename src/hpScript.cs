@@ -122,8 +122,8 @@ public class hpScript : MonoBehaviour {
         hp -= dmg;
         if (damageeffect != null)
         {
-            GameObject o = Instantiate(damageeffect, transform.position, transform.rotation) as GameObject;
-            o.transform.parent = spawnparent.transform;
+            GameObject effect = Instantiate(damageeffect, transform.position, transform.rotation) as GameObject;
+            effect.transform.parent = spawnparent.transform;
         }
         if (hp <= 0)
         {
@@ -141,8 +141,8 @@ public class hpScript : MonoBehaviour {
     {
         if (deadeffect != null)
         {
-            GameObject o = Instantiate(deadeffect, transform.position, transform.rotation) as GameObject;
-            o.transform.parent = spawnparent.transform;
+            GameObject effect = Instantiate(deadeffect, transform.position, transform.rotation) as GameObject;
+            effect.transform.parent = spawnparent.transform;
         }
         if (this.gameObject.tag == "Player")
         {
