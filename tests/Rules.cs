@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on, called on the scene's own scripts.</summary>
+/// <summary>The game's rules, called on the scene's own scripts.</summary>
 public class Rules
 {
 	[Fact]

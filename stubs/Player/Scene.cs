@@ -1,6 +1,6 @@
-// Stand-in for the game's Unity scene and prefabs, which the first commit lacks: builds what the
-// scripts look up and fills every inspector slot they index. Art is blank placeholders named
-// after the slot they fill; the numbers (speeds, lives, intervals) are this stand-in's own.
+// Stand-in for the game's Unity scene and prefabs: builds what the scripts look up and fills
+// every inspector slot they index. Art is blank placeholders named after the slot they fill;
+// the numbers (speeds, lives, intervals) are this stand-in's own.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of the scope, played through the player program's scene.</summary>
-public class Jobs
+/// <summary>Each feature of the game, played through the player program's scene as a user plays it.</summary>
+public class Features
 {
 	static GameObject Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).FirstOrDefault();
 
