@@ -903,7 +903,7 @@ public partial class StartScript : MonoBehaviour
 				leveltitle = "Endless lab " + -GetComponent<GameScript>().level;
 				resulttext = lefttime.ToString();
 				resultsubtext = "sec survived";
-				MonoBehaviour.print(endlessnewrecord);
+				print(endlessnewrecord);
 				if (endlessnewrecord == 1)
 				{
 					GUI.color = Color.red;
@@ -1805,7 +1805,7 @@ public partial class StartScript : MonoBehaviour
 		gameObject.SendMessage("UpdateStarLeaderboard", totalstar());
 		advertised = 0;
 		nextvideo--;
-		MonoBehaviour.print("Saved" + levelnow + lefthp);
+		print("Saved" + levelnow + lefthp);
 		saveall();
 	}
 
@@ -1951,7 +1951,7 @@ public partial class StartScript : MonoBehaviour
 		{
 			levelstar[level] = star;
 		}
-		MonoBehaviour.print("really saved" + level + "," + star + "," + levelstar[level]);
+		print("really saved" + level + "," + star + "," + levelstar[level]);
 	}
 
 	/// <summary>

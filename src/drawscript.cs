@@ -33,7 +33,7 @@ public class drawscript : MonoBehaviour {
 	}
 
 	public void init() {
-		UnityEngine.MonoBehaviour.print("OKK");
+		print("OKK");
 		// Stops Update from overwriting the reset scale.
 		trigger=0;
 		size=initsize;
