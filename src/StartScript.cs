@@ -585,7 +585,7 @@ public partial class StartScript : MonoBehaviour
 		string leveltitle;
 		string resulttext;
 		string resultsubtext;
-		float savedfontsize;
+		int savedfontsize;
 		if (newintroduction == 1 || newintroduction == 0)
 		{
 			GUI.color = Color.black;
@@ -937,7 +937,7 @@ public partial class StartScript : MonoBehaviour
 			tint.a = lerp[3];
 			GUI.color = tint;
 			GUI.Label(new Rect(sw / 2f - 200f * sr, sh / 2f + 120f * sr, 400f * sr, 100f * sr), resultsubtext, GUIstyle[4]);
-			GUIstyle[4].fontSize = (int)savedfontsize;
+			GUIstyle[4].fontSize = savedfontsize;
 			GUI.color = Color.white;
 			tint = GUI.color;
 			tint.a = lerp[3];
@@ -1452,7 +1452,7 @@ public partial class StartScript : MonoBehaviour
 		GUI.color = new Color(0.2f, 0.2f, 0.2f, alpha);
 		GUI.DrawTexture(new Rect(0f, 0f, sw, sh), tex[0]);
 		// Font size of the shared style is saved and restored around the label.
-		float savedfontsize = GUIstyle[4].fontSize;
+		int savedfontsize = GUIstyle[4].fontSize;
 		GUI.color = new Color(0.7f, 0.7f, 1f, alpha * 0.8f);
 		float buttonsize = sw / 2f * (2f - alpha);
 		if (lefthander == 1)
@@ -1471,7 +1471,7 @@ public partial class StartScript : MonoBehaviour
 		}
 		GUIstyle[4].fontSize = (int)(70f * sr);
 		GUI.Label(new Rect(0f, sh / 2f - 400f * sr, sw, 100f * sr), "This game is an one handed game\nPlease choose your side", GUIstyle[4]);
-		GUIstyle[4].fontSize = (int)savedfontsize;
+		GUIstyle[4].fontSize = savedfontsize;
 	}
 
 	/// <summary>
@@ -1482,7 +1482,7 @@ public partial class StartScript : MonoBehaviour
 	{
 		GUI.color = new Color(0.2f, 0.2f, 0.2f, 1f);
 		GUI.DrawTexture(new Rect(0f, 0f, sw, sh), tex[0]);
-		float savedfontsize = GUIstyle[4].fontSize;
+		int savedfontsize = GUIstyle[4].fontSize;
 		GUI.color = new Color(0.7f, 0.7f, 1f, 0.8f);
 		if (GUI.Button(new Rect(0f, sh / 2f - sw / 4f, sw / 2f, sw / 2f), "Left handed", GUIstyle[26]))
 		{
@@ -1503,7 +1503,7 @@ public partial class StartScript : MonoBehaviour
 		GUI.color = new Color(0.9f, 0.9f, 0.9f, 1f);
 		GUIstyle[4].fontSize = (int)(70f * sr);
 		GUI.Label(new Rect(0f, sh / 2f - 400f * sr, sw, 100f * sr), "This game is an one handed game\nPlease choose your side", GUIstyle[4]);
-		GUIstyle[4].fontSize = (int)savedfontsize;
+		GUIstyle[4].fontSize = savedfontsize;
 	}
 
 	/// <summary>
